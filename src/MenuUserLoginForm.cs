@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class MenuUserLoginForm : MonoBehaviour {
+	
+	public UIInput userid_input;
+	public UIInput pwd_input;
+	
+	private string userid_default = "ID";
+	private string pwd_default = "Password";
+	
+	/// <summary>
+	/// The placeholder text is put on the labels so that submit can tell an unchanged placeholder
+	/// from real input.
+	/// </summary>
+	void Start() {
+		userid_input.label.text = userid_default;
+		pwd_input.label.text = pwd_default;
+	}
+	
+	public void onUserRegistSubmit() {	
+		string userid = userid_input.value.ToString().Trim();		
+		// An ID that is empty after trimming, or still equal to the placeholder, counts as
+		// missing.
+		if (string.Empty.Equals(userid) || userid_default.Equals(userid)) {		
+			CommonData.showFadeMsg(gameObject, "Input your ID");
+			return;
+		}		
+		
+		string pwd = pwd_input.value.ToString().Trim();		
+		if (string.Empty.Equals(pwd) || pwd_default.Equals(pwd)) {		
+			CommonData.showFadeMsg(gameObject, "Input your Password");
+			return;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Simple script that can be attached to any sprite to display the specified item.
+/// </summary>
+
+[AddComponentMenu("NGUI/Examples/UI Equipment Slot")]
+public class UIEquipmentSlot : UIItemSlot
+{
+	public InvEquipment equipment;
+	public InvBaseItem.Slot slot;
+
+	protected override InvGameItem observedItem { get { return (equipment != null) ? equipment.GetItem(slot) : null; } }
+
+	protected override InvGameItem Replace (InvGameItem item)
+	{
+		// Without equipment the item is handed straight back, so nothing is stored.
+		return (equipment != null) ? equipment.Replace(slot, item) : item;
+	}
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+
+using System.Collections;
+
+public class UserCardUI : MonoBehaviour
+{
+    [SerializeField]
+    private UILabel goldLabel;
+    [SerializeField]
+    private UILabel expLabel;
+    [SerializeField]
+    private UISlider expSlider;
+    [SerializeField]
+    private UILabel nameLabel;
+
+    private float lastestGold;
+    private IEnumerator countOntGoldUIIE;
+
+    void Start()
+    {
+        UserInfo userInfo = AccountManager.Instance.userInfo;
+        goldLabel.text = userInfo.gold.ToString("n0");
+        expLabel.text = userInfo.exp.ToString("n0");
+        nameLabel.text = string.Format("LV. {0}", userInfo.level);
+
+        lastestGold = userInfo.gold;
+    }
+
+    public void refreshGoldUI()
+    {
+        if (countOntGoldUIIE != null)
+        {
+            StopCoroutine(countOntGoldUIIE);
+        }
+
+        countOntGoldUIIE = countOntGoldUI();
+        StartCoroutine(countOntGoldUIIE);
+    }
+
+    /// <summary>
+    /// Counts the gold label from the last shown value to the current gold over 2 s.
+    /// </summary>
+    IEnumerator countOntGoldUI()
+    {
+        float pointAnimDurationSec = 2f;
+        float pointAnimTimer = 0f;
+        float currentGold = AccountManager.Instance.userInfo.gold;
+        // delta is never read; the direction comes from the Lerp endpoints.
+        float delta = (lastestGold > currentGold)? -1f : 1f;
+        float displayedGold = lastestGold;
+
+        // The loop ends when prcComplete reaches 1, because Lerp clamps and then returns
+        // currentGold exactly.
+        while (displayedGold != currentGold)
+        {
+            pointAnimTimer += Time.deltaTime;
+
+            float prcComplete = pointAnimTimer / pointAnimDurationSec;
+
+            displayedGold = Mathf.Lerp(lastestGold, currentGold, prcComplete);
+            goldLabel.text = displayedGold.ToString("n0");
+
+            // Waits for the next physics step, while the timer advances by Time.deltaTime.
+            yield return new WaitForFixedUpdate();
+        }
+
+        // Not reached when the coroutine is stopped, so a restarted count begins from the previous
+        // lastestGold.
+        lastestGold = currentGold;
+    }
+}
