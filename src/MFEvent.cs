@@ -1,9 +1,6 @@
 using UnityEngine;
 
 
-
-using MiniJSON;
-
 /// <summary>
 /// Event record kept as raw strings in the serialized fields; callers parse the values themselves.
 /// </summary>

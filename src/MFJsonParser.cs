@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class MFJsonParser
+public partial class MFJsonParser
 {
 	/// <summary>
 	/// Unwraps a server reply into its "recv" field. Returns null when obj is null or has no such

@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the signed-in player's account and the match being set up, across scenes, and answers the
+/// player's levels and specs from Data/user_spec.
+/// </summary>
+public class AccountManager {
+	private static AccountManager instance;
+
+	public UserInfo userInfo = new UserInfo();
+	public PVPSelectedInfo pvpSelectedInfo;
+
+	private List<UserSpecInfo> userSpecs;
+
+	public static AccountManager Instance {
+		get {
+			if(instance == null) {
+				instance = new AccountManager();
+			}
+			return instance;
+		}
+	}
+
+	private AccountManager() {
+		userSpecs = new MFJsonParser().parseUserSpec();
+	}
+
+	public int getUsersMonsterLevel(MONSTER_ID id) {
+		return CommonData.getMonsterLevel(userInfo, id);
+	}
+
+	public int getSkillLevel(SKILL_ID id) {
+		return (int)typeof(UserInfo).GetField(id.ToString()).GetValue(userInfo);
+	}
+
+	public int getStoneLevel(STONE_ID id) {
+		return (int)typeof(UserInfo).GetField(id.ToString()).GetValue(userInfo);
+	}
+
+	public UserSpecInfo getUserSpecInfo(int level) {
+		return userSpecs.Find(spec => spec.level == level);
+	}
+
+	public UserSpecInfo getUserMaxSpecInfo() {
+		return getUserSpecInfo(getUserMaxLevel());
+	}
+
+	public int getUserMaxLevel() {
+		int max = 0;
+		foreach(UserSpecInfo spec in userSpecs) {
+			if(spec.level > max) max = spec.level;
+		}
+		return max;
+	}
+
+	public void clearUserInfo() {
+		userInfo = new UserInfo();
+		pvpSelectedInfo = new PVPSelectedInfo();
+	}
+}

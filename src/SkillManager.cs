@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Skill costs, success rates and specs by level, from Data/skill_gold and Data/skill_spec. The
+/// column of a row is the skill's own name.
+/// </summary>
+public class SkillManager {
+	private static SkillManager instance;
+	private List<SkillGoldInfo> golds;
+	private List<SkillSpecInfo> specs;
+
+	public static SkillManager Instance {
+		get {
+			if(instance == null) {
+				instance = new SkillManager();
+			}
+			return instance;
+		}
+	}
+
+	private SkillManager() {
+		MFJsonParser parser = new MFJsonParser();
+		golds = parser.parseSkillGold();
+		specs = parser.parseSkillSpec();
+	}
+
+	public int getMaxLevel() {
+		int max = 0;
+		foreach(SkillSpecInfo spec in specs) {
+			if(spec.level > max) max = spec.level;
+		}
+		return max;
+	}
+
+	/// <summary>
+	/// Gold to raise the skill from this level; 0 when the table has no such level.
+	/// </summary>
+	public int getGoldInfo(SKILL_ID id, int level) {
+		SkillGoldInfo row = golds.Find(info => info.level == level);
+		return row == null ? 0 : (int)typeof(SkillGoldInfo).GetField(id.ToString()).GetValue(row);
+	}
+
+	public int getSkillSpecInfo(SKILL_ID id, int level) {
+		SkillSpecInfo row = specs.Find(info => info.level == level);
+		return row == null ? 0 : (int)typeof(SkillSpecInfo).GetField(id.ToString()).GetValue(row);
+	}
+
+	public int getLevelupSuccessPercentage(SKILL_ID id, int level) {
+		SkillGoldInfo row = golds.Find(info => info.level == level);
+		return row == null ? 0 : row.levelup_success_percentage;
+	}
+}
