@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class MenuUserLoginForm : MonoBehaviour {
 	
@@ -10,11 +11,12 @@ public class MenuUserLoginForm : MonoBehaviour {
 	
 	/// <summary>
 	/// The placeholder text is put on the labels so that submit can tell an unchanged placeholder
-	/// from real input.
+	/// from real input. The ID that sign-up saved fills the ID field.
 	/// </summary>
 	void Start() {
 		userid_input.label.text = userid_default;
 		pwd_input.label.text = pwd_default;
+		userid_input.value = CommonData.lastLoginUserID;
 	}
 	
 	public void onUserRegistSubmit() {	
@@ -31,5 +33,13 @@ public class MenuUserLoginForm : MonoBehaviour {
 			CommonData.showFadeMsg(gameObject, "Input your Password");
 			return;
 		}
+
+		WWWSender.Instance.login(userid, pwd, (code) => {
+			if (code == WWWHelper.STATUS_CODE.success) {
+				SceneManager.LoadScene("menu");
+			} else {
+				CommonData.showFadeMsg(gameObject, "Check your ID and Password");
+			}
+		});
 	}
 }

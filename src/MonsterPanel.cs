@@ -17,10 +17,8 @@ public class MonsterPanel : MonoBehaviour {
 	private AccountManager am;
 	private void Awake(){
 		am = AccountManager.Instance;
-		tmpMonsters = new List<MONSTER_ID> ();
-		// This list is the same object as userInfo.monsters, not a copy, so card edits change
-		// account data right away.
-		tmpMonsters = am.userInfo.monsters;
+		// A copy of the saved line-up, so that the cards' edits can be told from it.
+		tmpMonsters = new List<MONSTER_ID> (am.userInfo.monsters);
 	}
 	private void Start(){
 		drawCard();
@@ -88,9 +86,13 @@ public class MonsterPanel : MonoBehaviour {
 		SystemMessageManager sm = SystemMessageManager.Instance;
 		sm.showLoadingPanel();
 
-		// The save callback closes the panel whatever status code comes back.
-		WWWSender.Instance.saveMonsters (AccountManager.Instance.userInfo.monsters, delegate(WWWHelper.STATUS_CODE code) {
+		// The account takes the new line-up once the server accepts it; the save callback closes the
+		// panel whatever status code comes back.
+		WWWSender.Instance.saveMonsters (tmpMonsters, delegate(WWWHelper.STATUS_CODE code) {
 			sm.hideLoadingPanel();
+			if(code == WWWHelper.STATUS_CODE.success){
+				am.userInfo.monsters = new List<MONSTER_ID> (tmpMonsters);
+			}
 			closePanel();
 		});
 	}

@@ -85,6 +85,11 @@ public class WWWHelper : MonoBehaviour {
 
 	private string url = "http://mf.api.example:4000/v1/";
 
+	// The server's address: PlayerPrefs "api_url" when set, otherwise the one written above.
+	private string apiUrl {
+		get { return PlayerPrefs.GetString("api_url", url); }
+	}
+
 	private Dictionary<string, string> headers = new Dictionary<string, string>();
 
 	public static WWWHelper Instance {
@@ -132,7 +137,7 @@ public class WWWHelper : MonoBehaviour {
 	}
 
 	public void get(API_PATH api_path, Action<JSONObject, STATUS_CODE> callBackAction, IDictionary<string, string> data = null, bool extractSession=false) {
-		string request = string.Format("{0}{1}?", url, getAPIRealPath(api_path));
+		string request = string.Format("{0}{1}?", apiUrl, getAPIRealPath(api_path));
 		if(data != null) {
 			foreach(KeyValuePair<string, string> kv in data) {
 				request = string.Format("{0}&{1}={2}", request, kv.Key, kv.Value);
@@ -146,7 +151,7 @@ public class WWWHelper : MonoBehaviour {
 
 	public void post(API_PATH api_path, Action<JSONObject, STATUS_CODE> callBackAction, IDictionary<string, string> data = null, bool extractSession=false) {
 
-		string requestUrl = string.Format("{0}{1}", url, getAPIRealPath(api_path));
+		string requestUrl = string.Format("{0}{1}", apiUrl, getAPIRealPath(api_path));
 
 		WWWForm form = new WWWForm();
 		foreach(KeyValuePair<string, string> kv in data) {

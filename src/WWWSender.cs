@@ -264,7 +264,8 @@ public class WWWSender : MonoBehaviour {
 				AccountManager.Instance.userInfo.gold = inoObj.gold;
 				callBack(statusCode, inoObj);
 			} else {
-				callBack(statusCode, null);
+				// A failed call reads as a level-up that did not happen.
+				callBack(statusCode, new EnforceIno());
 			}
 		}, data);
 	}

@@ -40,7 +40,7 @@ namespace UnityEngine
         {
             objects.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); scenes.Clear(); templates.Clear();
             Errors.Clear(); tweens = null; nextScene = null; SceneName = null; deferred = assetMode = false;
-            Time.Reset(); PlayerPrefs.DeleteAll(); Physics.overlaps.Clear(); WWW.pending.Clear();
+            Time.Reset(); PlayerPrefs.DeleteAll(); UnityEngine.Purchasing.UnityPurchasing.paymentsAccepted = false; Physics.overlaps.Clear(); WWW.pending.Clear();
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -59,6 +59,8 @@ namespace UnityEngine
         {
             if (assetMode) go.asset = true; else objects.Add(go);
         }
+        /// <summary>The scene's root objects, active or not.</summary>
+        public static List<GameObject> Roots() { return objects.Where(g => !g.destroyed && g.transform.parent == null).ToList(); }
         internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList(); }
         internal static GameObject RootOf(Object o)
         {
@@ -347,7 +349,7 @@ namespace UnityEngine
             }
             if (type.IsClass && type.IsSerializable)
             {
-                object copy = Activator.CreateInstance(type, true);
+                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 CopyFields(value, copy, map);
                 return copy;
             }
