@@ -38,6 +38,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (var go in objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
             objects.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); scenes.Clear(); templates.Clear();
             Errors.Clear(); tweens = null; nextScene = null; SceneName = null; deferred = assetMode = false;
             Time.Reset(); PlayerPrefs.DeleteAll(); UnityEngine.Purchasing.UnityPurchasing.paymentsAccepted = false; Physics.overlaps.Clear(); WWW.pending.Clear();
