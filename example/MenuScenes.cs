@@ -57,14 +57,7 @@ namespace Example
             GameObject c = card.gameObject;
             Set(card, "goldLabel", Label(c, "Gold"), "expLabel", Label(c, "Exp"), "expSlider", Slider(c, "ExpBar"), "nameLabel", Label(c, "Level"));
 
-            var smm = Add<SystemMessageManager>(cam, "SystemMessage");
-            var panel = Add<SystemMessagePanel>(smm.gameObject, "MessagePanel");
-            GameObject p = panel.gameObject;
-            UIButton b1 = Button(p, "Button1", panel, "clibkButton1"), b2 = Button(p, "Button2", panel, "clibkButton2"), b3 = Button(p, "Button3", panel, "clibkButton3");
-            Set(panel, "contentLabel", Label(p, "Content"), "button1", b1, "button2", b2, "button3", b3,
-                "button1Label", Label(b1.gameObject, "Label"), "button2Label", Label(b2.gameObject, "Label"), "button3Label", Label(b3.gameObject, "Label"));
-            p.SetActive(false);
-            Set(smm, "messagePanel", panel, "loadingPanel", Go("LoadingPanel", smm.gameObject, false));
+            MessageBox(cam);
             Go("IAPManager", cam).AddComponent<IAPManager>();
             Go("ADManager", cam).AddComponent<ADManager>();
 
@@ -98,6 +91,18 @@ namespace Example
             Cards(cam);
             Stages(cam);
             Pvp(cam);
+        }
+
+        static void MessageBox(GameObject cam)
+        {
+            var smm = Add<SystemMessageManager>(cam, "SystemMessage");
+            var panel = Add<SystemMessagePanel>(smm.gameObject, "MessagePanel");
+            GameObject p = panel.gameObject;
+            UIButton b1 = Button(p, "Button1", panel, "clibkButton1"), b2 = Button(p, "Button2", panel, "clibkButton2"), b3 = Button(p, "Button3", panel, "clibkButton3");
+            Set(panel, "contentLabel", Label(p, "Content"), "button1", b1, "button2", b2, "button3", b3,
+                "button1Label", Label(b1.gameObject, "Label"), "button2Label", Label(b2.gameObject, "Label"), "button3Label", Label(b3.gameObject, "Label"));
+            p.SetActive(false);
+            Set(smm, "messagePanel", panel, "loadingPanel", Go("LoadingPanel", smm.gameObject, false));
         }
 
         static void InfoPanel(GameObject cam)

@@ -9,7 +9,7 @@ public class HitColloderEvent : MonoBehaviour {
 
 	public bool enermyFlag;
 
-	public List<int> hitGms = new List<int>(new int[10]);
+	public List<int> hitGms = new List<int>();
 
 	/// <summary>
 	/// Returns true when gmid is already listed or ten ids are held. Otherwise it records gmid and

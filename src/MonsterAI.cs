@@ -74,8 +74,7 @@ public class MonsterAI : MonoBehaviour {
 		voiceAudio = gameObject.GetComponent<AudioSource>();
 		
 		
-		// Sound effects use the same on/off setting as background music.
-		sfxFlag = CommonData.getBGMflag();
+		sfxFlag = CommonData.getSFXflag();
 		gameObject.SetActive(false);
 	}
 	

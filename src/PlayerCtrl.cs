@@ -87,7 +87,7 @@ public class PlayerCtrl : MonoBehaviour {
 		Camera.main.gameObject.GetComponent<PlayerCamera>().camPosTm = cameraPos;
 		screenWidget = GameObject.FindGameObjectWithTag("NGUIscreenSize").GetComponent<UIWidget>();
 
-		sfxFlag = CommonData.getBGMflag();
+		sfxFlag = CommonData.getSFXflag();
 		
 		HP_gm = GameObject.FindGameObjectWithTag("PlayerHP");
 		MP_gm = GameObject.FindGameObjectWithTag("PlayerMP");
@@ -110,16 +110,15 @@ public class PlayerCtrl : MonoBehaviour {
 		StoneManager sm = StoneManager.Instance;
 		UserInfo info = am.userInfo;
 		UserSpecInfo su = am.getUserSpecInfo(level);
-		// hp takes the att_stone table with the hp_stone count, unlike the other stats.
-		hp = su.hp + sm.getStoneSpecInfo(STONE_ID.att_stone, info.hp_stone);
+		hp = su.hp + sm.getStoneSpecInfo(STONE_ID.hp_stone, info.hp_stone);
 		mp = su.mp + sm.getStoneSpecInfo(STONE_ID.mp_stone, info.mp_stone);
 		att = su.att + sm.getStoneSpecInfo(STONE_ID.att_stone, info.att_stone);
 		mpRecover += sm.getStoneSpecInfo(STONE_ID.mprecover_stone, info.mprecover_stone);
 		float baseDex = su.dex;
 		float dexplus = baseDex * (sm.getStoneSpecInfo(STONE_ID.dex_stone, info.dex_stone)/100f);
-		// The dex bonus is a percent of base dex: base 20 with a 10 stone value gives 22, but only
-		// the local is updated and dex is unchanged.
+		// The dex bonus is a percent of base dex: base 20 with a 10 stone value gives 22.
 		baseDex = (int)(baseDex + dexplus);
+		dex = (int)baseDex;
 		
 		int refAtt = su.att;
 		// The sword look follows base att before stones: under 5, under 10, under 15, then 15 and
@@ -322,8 +321,8 @@ public class PlayerCtrl : MonoBehaviour {
 	}
 	
 	void levelUp() {
-		// Compares with > so a player at the max level can still go one past it.
-		if( level > am.getUserMaxLevel()) {
+		// A player at the max level stays there.
+		if( level >= am.getUserMaxLevel()) {
 			return;
 		}
 		

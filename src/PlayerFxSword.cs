@@ -30,7 +30,7 @@ public class PlayerFxSword : MonoBehaviour {
 		hitGms = new List<int>(5);
 		
 		audioSource = GetComponent<AudioSource>();
-		sfxFlag = CommonData.getBGMflag();
+		sfxFlag = CommonData.getSFXflag();
 	}
 	
 	void Update () {
@@ -41,11 +41,10 @@ public class PlayerFxSword : MonoBehaviour {
 		
 		RaycastHit hit;
 		Vector3 overrangePos = tm2.position - tm1.position;
-		// The ray runs from tm1 toward tm2 but with no length set, so it reaches any distance, not
-		// just swordLength.
+		// The ray runs from tm1 toward tm2 and is as long as the blade.
 		Vector3 swordDir = overrangePos.normalized * swordLength;
 		
-		if( Physics.Raycast (new Ray(tm1.position, swordDir), out hit)) {
+		if( Physics.Raycast (new Ray(tm1.position, swordDir), out hit, swordLength)) {
 			if("enermy".Equals(hit.transform.tag)) {
 		        GameObject hitGm = hit.collider.gameObject;
 				int hitGmId = hitGm.GetInstanceID();

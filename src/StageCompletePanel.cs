@@ -107,9 +107,8 @@ public class StageCompletePanel : MonoBehaviour {
 		System.DateTime start=sgm.stageBeginTime;
 		System.DateTime end=System.DateTime.Now;
 		System.TimeSpan diff=end-start;
-		// Only the Minutes component is used, so a run of an hour or more wraps, e.g. 1h05m shows
-		// "05".
-		int minute=diff.Minutes;
+		// Whole minutes, so a run of 1h05m shows "65".
+		int minute=(int)diff.TotalMinutes;
 		return minute.ToString("d2")+" : "+diff.Seconds.ToString("d2");
 	}
 	IEnumerator countUpUI(int prev_gold, int gold , UILabel target_lbl){

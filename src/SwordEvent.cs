@@ -39,10 +39,9 @@ public class SwordEvent : UnityEngine.MonoBehaviour
 
 		UnityEngine.RaycastHit hit;
 
-		// The ray has no max distance, so hits beyond the blade still count; shootDir only sets
-		// direction.
+		// The ray is as long as the blade.
 		if( UnityEngine.Physics.Raycast( new UnityEngine.Ray( this.tm1.position, 
-															  shootDir ), out hit ) )
+															  shootDir ), out hit, this.swordLength ) )
 		{	
 			if( this.ma.enermyFlag 
 				&& 
