@@ -130,6 +130,23 @@ namespace Tests
         }
 
         [Fact]
+        public void StageSelectCentresOnTheChosenOpenStage()
+        {
+            play.Login();
+            PlayerPrefs.SetInt("curStage", 7);
+            play.Do("open " + Cam + "StagePanel", "wait 0.2");
+            string row = Cam + "StagePanel/ScrollView/Grid/StageRow#";
+            Assert.Equal(new[] { "1", "2", "3", "", "" }, Enumerable.Range(1, 5).Select(i => play.Text(row + i + "/Level")));
+            Assert.True(play.Active(row + "4/Lock"));
+            Assert.Equal(play.Find(row + "3"), play.Find(Cam + "StagePanel/ScrollView/Grid").GetComponent<UICenterOnChild>().centeredObject);
+            play.Do("click " + row + "5");
+            Assert.Equal("btn_negative", play.Find(Cam + "MenuGameManager").GetComponent<AudioSource>().lastPlayed.name);
+            Assert.Equal("menu", Engine.SceneName);
+            play.Do("click " + row + "2");
+            Assert.Equal("STAGE 2", play.Text(Cam + "StageSprite/Label"));
+        }
+
+        [Fact]
         public void SettingsSwitchTheMusicAndEffects()
         {
             play.Login();

@@ -14,7 +14,7 @@ namespace Tests
     {
         public const string Accounts = @"{ ""accounts"": [
             { ""m_no"": 1, ""id"": ""hero"", ""pw"": ""hero123"", ""name"": ""Hero"", ""gold"": 5000, ""level"": 3, ""exp"": 40, ""open_stage"": 3,
-              ""treeman1"": 2, ""treeman2"": 1, ""archer"": 1, ""magic3"": 5, ""hp_stone"": 1, ""att_stone"": 1, ""fireball"": 1, ""lang"": ""Korean"",
+              ""treeman1"": 2, ""treeman2"": 1, ""archer"": 1, ""magic3"": 5, ""hp_stone"": 1, ""att_stone"": 1, ""gold_stone"": 2, ""fireball"": 1, ""lang"": ""Korean"",
               ""monsters"": [""treeman1"", ""archer""], ""pvp_monsters"": [""treeman1"", ""treeman2"", ""archer""], ""pvp_ladder"": 1020 },
             { ""m_no"": 2, ""id"": ""rival"", ""pw"": ""rival123"", ""name"": ""Rival"", ""gold"": 100, ""treeman1"": 3, ""sword"": 2, ""magic1"": 1,
               ""pvp_monsters"": [""treeman1"", ""sword"", ""magic1""], ""pvp_ladder"": 990 },
