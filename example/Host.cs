@@ -23,9 +23,12 @@ namespace Example
         /// <summary>Runs frames until the replies that are on their way are in and a new scene stands.</summary>
         public void Settle()
         {
-            Engine.Frame();
-            for (int i = 0; i < 500 && (WWW.Pending > 0 || Engine.SceneLoadPending); i++) Engine.Frame();
-            Engine.Frame();
+            int quiet = 0;
+            for (int i = 0; i < 1000 && quiet < 2; i++)
+            {
+                Engine.Frame();
+                quiet = WWW.Pending > 0 || Engine.SceneLoadPending ? 0 : quiet + 1;
+            }
         }
 
         /// <summary>A GameObject path from a root; a step may end in #N for the N-th child of that name.</summary>

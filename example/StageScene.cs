@@ -286,8 +286,5 @@ namespace Example
                 return go;
             });
         }
-
-        static void Pvp() { }
-        static void Inventory() { }
     }
 }

@@ -1,0 +1,47 @@
+// The "pvp" scene, and the scenes that hold the inventory example scripts.
+using UnityEngine;
+using static Example.Ui;
+
+namespace Example
+{
+    static partial class Scenes
+    {
+        static void Pvp()
+        {
+            var eye = Go("Main Camera", null, true, "MainCamera");
+            eye.AddComponent<Camera>();
+            var view = eye.AddComponent<PVPCamera>();
+            var manager = Go("PVPManager").AddComponent<PVPManager>();
+            manager.clips = new[] { Clip("pvp_bgm"), Clip("pvp_start"), Clip("pvp_result"), Clip("pvp_hit"), Clip("pvp_gold") };
+            GameObject cam;
+            Root("UI Root", out cam);
+            view.joystick_left = Go("JoystickLeft", cam).AddComponent<UIJoystick>();
+            view.joystick_right = Go("JoystickRight", cam).AddComponent<UIJoystick>();
+            var result = Add<PVPResultPanel>(cam, "PVPResultPanel");
+            Set(result, "titleLabel", Label(result.gameObject, "Title"), "detailLabel", Label(result.gameObject, "Detail"));
+            Button(result.gameObject, "Home", result, "clickHomeBtn", "HOME");
+            result.gameObject.SetActive(false);
+        }
+
+        static void Inventory()
+        {
+            var db = Go("ItemDatabase").AddComponent<InvDatabase>();
+            string[] names = { "Sword", "Shield", "Armor", "Boots" };
+            InvBaseItem.Slot[] slots = { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Shield, InvBaseItem.Slot.Body, InvBaseItem.Slot.Boots };
+            for (int i = 0; i < names.Length; i++) db.items.Add(new InvBaseItem { id = i + 1, name = names[i], slot = slots[i] });
+            var hero = Go("Character");
+            var equipment = hero.AddComponent<InvEquipment>();
+            hero.AddComponent<EquipItems>().itemIDs = new[] { 1, 2, 99 };
+            GameObject cam;
+            Root("UI Root", out cam);
+            foreach (var slot in slots)
+            {
+                var ui = Add<UIEquipmentSlot>(cam, slot.ToString());
+                ui.equipment = equipment;
+                ui.slot = slot;
+                ui.label = Label(ui.gameObject, "Label");
+            }
+            Add<EquipRandomItem>(cam, "RandomItem").equipment = equipment;
+        }
+    }
+}
