@@ -58,6 +58,7 @@ namespace Example
             Set(card, "goldLabel", Label(c, "Gold"), "expLabel", Label(c, "Exp"), "expSlider", Slider(c, "ExpBar"), "nameLabel", Label(c, "Level"));
 
             MessageBox(cam);
+            Go("WWWHandler", cam).AddComponent<WWWHandler>();
             Go("IAPManager", cam).AddComponent<IAPManager>();
             Go("ADManager", cam).AddComponent<ADManager>();
 

@@ -147,6 +147,16 @@ namespace Tests
         }
 
         [Fact]
+        public void APaidPurchaseStillNeedsAValidReceipt()
+        {
+            play.Login().Do("open " + Cam + "StorePanel");
+            UnityEngine.Purchasing.UnityPurchasing.paymentsAccepted = true;
+            play.Do("click " + Cam + "StorePanel/Content/gold_4");
+            Assert.Equal("PURCASED FAILED!", play.Message);
+            Assert.Equal(5000f, AccountManager.Instance.userInfo.gold);
+        }
+
+        [Fact]
         public void SettingsSwitchTheMusicAndEffects()
         {
             play.Login();

@@ -77,6 +77,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ArrowsHitTheFirstFoeTheyMeetAndGo()
+        {
+            Stage(1);
+            play.Do("click " + Cam + "Cards/Card#2", "wait 1");
+            var archer = GameObject.FindGameObjectsWithTag("ally").Single(a => a.name == "Archer");
+            archer.GetComponent<MonsterAI>().enabled = false;
+            archer.transform.position = new Vector3(5, 0, 0);
+            var enemy = Near(8f);
+            enemy.transform.position = new Vector3(5, 0, 8);
+            archer.GetComponent<MonsterAI>().targetTm = enemy.transform;
+            play.Do("call Archer TriggerArrow", "wait 1");
+            Assert.InRange(Hp(enemy), 0, 29);
+            Assert.Null(GameObject.Find("Arrow(Clone)"));
+        }
+
+        [Fact]
         public void MagicSpendsManaAndFlies()
         {
             Stage(1);
