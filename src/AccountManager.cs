@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Keeps the signed-in player's account and the match being set up, across scenes, and answers the
@@ -46,11 +47,7 @@ public class AccountManager {
 	}
 
 	public int getUserMaxLevel() {
-		int max = 0;
-		foreach(UserSpecInfo spec in userSpecs) {
-			if(spec.level > max) max = spec.level;
-		}
-		return max;
+		return userSpecs.Select(spec => spec.level).DefaultIfEmpty(0).Max();
 	}
 
 	public void clearUserInfo() {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Skill costs, success rates and specs by level, from Data/skill_gold and Data/skill_spec. The
@@ -25,11 +26,7 @@ public class SkillManager {
 	}
 
 	public int getMaxLevel() {
-		int max = 0;
-		foreach(SkillSpecInfo spec in specs) {
-			if(spec.level > max) max = spec.level;
-		}
-		return max;
+		return specs.Select(spec => spec.level).DefaultIfEmpty(0).Max();
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The stages, from Data/stage.
@@ -25,10 +26,6 @@ public class StageManager {
 	}
 
 	public int getMaxStage() {
-		int max = 0;
-		foreach(StageInfo info in stages) {
-			if(info.stage > max) max = info.stage;
-		}
-		return max;
+		return stages.Select(info => info.stage).DefaultIfEmpty(0).Max();
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Stone specs and costs by level, from Data/stone_spec and Data/stone_gold. A level with no row,
@@ -35,10 +36,6 @@ public class StoneManager {
 	}
 
 	public int getMaxLevel() {
-		int max = 0;
-		foreach(StoneSpecInfo spec in specs) {
-			if(spec.level > max) max = spec.level;
-		}
-		return max;
+		return specs.Select(spec => spec.level).DefaultIfEmpty(0).Max();
 	}
 }

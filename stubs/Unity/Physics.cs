@@ -62,13 +62,14 @@ namespace UnityEngine
         internal static void Step()
         {
             var all = Colliders();
+            var roots = all.Select(Engine.RootOf).ToList();
             var now = new HashSet<Tuple<Collider, Collider>>();
             var entered = new List<Tuple<Collider, Collider>>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (Engine.RootOf(a) == Engine.RootOf(b)) continue;
+                    if (roots[i] == roots[j]) continue;
                     if (Vector3.Distance(a.worldCenter, b.worldCenter) > a.radius + b.radius) continue;
                     var pair = Tuple.Create(a, b);
                     now.Add(pair);
