@@ -371,6 +371,7 @@ public class PlayerCtrl : MonoBehaviour {
 			ma.enermyFlag = false;
 
 			ma.setBasic(mInfo);
+			ma.setAttackType(FindObjectOfType<PlayerMonsterAttackType>().attackType);
 			sgm.makeVoice(ma.bornClip, 0.01f, 1f);
 		} else {
 			sgm.showFadeMsg("Not Enough MP");

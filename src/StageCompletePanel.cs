@@ -46,8 +46,8 @@ public class StageCompletePanel : MonoBehaviour {
 
 		int current_stage=CommonData.curStage;
 		float stage_clear_gold=0;
-		// Only a win gets the stage reward; a loss earns zero gold and so zero stone bonus.
-		if(isWon)stage_clear_gold=sm.getStageInfo(current_stage).gold_reward;
+		// Only a win gets the stage reward and the kill gold; a loss earns zero gold and so zero stone bonus.
+		if(isWon)stage_clear_gold=sm.getStageInfo(current_stage).gold_reward+pc.getGold();
 		int stone_gold_ratio=stm.getStoneSpecInfo(STONE_ID.gold_stone,am.getStoneLevel(STONE_ID.gold_stone));
 		//시계석
 		float stone_gold=stage_clear_gold*((float)stone_gold_ratio/100f);

@@ -29,7 +29,7 @@ namespace Tests
             play.Login().Do("open " + Cam + "UserInfoPanel");
             string p = Cam + "UserInfoPanel/";
             Assert.Equal(new[] { "LV. 3", "140 (+10)", "12 (+2)", "3 OPEN SLOTS", "hero" }, new[] { "Level", "HP", "ATT", "Slots", "ID" }.Select(n => play.Text(p + n)));
-            Assert.Equal(73, play.Find(p + "HPBar").GetComponent<UIWidget>().width);
+            Assert.Equal(35, play.Find(p + "HPBar").GetComponent<UIWidget>().width);
             Assert.False(play.Active(p + "RegistButton"));
             play.Do("click " + p + "RenameButton", "type " + p + "RenameFormPanel/Name  ", "click " + p + "RenameFormPanel/Submit");
             Assert.False(play.Active(Msg.TrimEnd('/')));
@@ -41,6 +41,8 @@ namespace Tests
             Assert.Equal("Are you sure?", play.Message);
             play.Do("click " + Msg + "Button2");
             Assert.Equal("login", Engine.SceneName);
+            play.Login("rival", "rival123").Do("open " + Cam + "UserInfoPanel");
+            Assert.Equal("4 OPEN SLOTS", play.Text(p + "Slots"));
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace Tests
             Assert.Equal(600, SkillManager.Instance.getGoldInfo(SKILL_ID.fireball2, 1));
             Assert.Equal(80, SkillManager.Instance.getLevelupSuccessPercentage(SKILL_ID.fireball, 2));
             Assert.Equal(5, StageManager.Instance.getMaxStage());
-            Assert.Equal(10, AccountManager.Instance.getUserMaxLevel());
+            Assert.Equal(25, AccountManager.Instance.getUserMaxLevel());
             var am = AccountManager.Instance;
             am.userInfo = new UserInfo { giantfireball = 2, dex_stone = 3, magic2 = 4 };
             Assert.Equal(2, am.getSkillLevel(SKILL_ID.giantfireball));

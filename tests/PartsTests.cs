@@ -18,32 +18,48 @@ namespace Tests
 
         static T Made<T>(string name = "Part") where T : Component { return new GameObject(name).AddComponent<T>(); }
 
-        [Fact]
-        public void AlertMessageSendsItsActionsAndClosesWithoutASecond()
+        static AlertMessageHandler Alert()
         {
-            var target = Made<Receiver>();
             var alert = new GameObject("Alert");
             alert.SetActive(false);
             var handler = alert.AddComponent<AlertMessageHandler>();
             handler.msgLabel = Made<UILabel>();
+            return handler;
+        }
+
+        [Fact]
+        public void AlertMessageSendsItsActionsAndClosesWithoutASecond()
+        {
+            var target = Made<Receiver>();
+            var handler = Alert();
             handler.Instance("Sure?", target.gameObject, "yes", "no");
-            Assert.True(alert.activeSelf);
+            Assert.True(handler.gameObject.activeSelf);
             Assert.Equal("Sure?", handler.msgLabel.text);
             handler.onAlertAction();
             handler.offAlertMsg();
             play.Do("wait 0.1");
             Assert.Equal("yes no ", target.heard);
-            Assert.True(alert);
-            handler.Instance("Done", target.gameObject, "yes");
-            Set(handler, "methodName2", null);
-            handler.offAlertMsg();
+            Assert.True(handler);
+            var single = Alert();
+            single.Instance("Done", target.gameObject, "yes");
+            single.offAlertMsg();
             play.Do("wait 0.1");
-            Assert.False(alert);
+            Assert.False(single);
         }
 
-        static void Set(object o, string field, object value)
+        [Fact]
+        public void DiceAllowTenRollsADayAndForgetEarlierDays()
         {
-            o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
+            for (int i = 0; i < 10; i++)
+            {
+                Assert.True(CommonData.isOKRollDice());
+                CommonData.addRollDiceCount();
+            }
+            Assert.Equal(10, CommonData.getRollDiceCount());
+            Assert.False(CommonData.isOKRollDice());
+            PlayerPrefs.SetString("lastRollDiceDate", DateTime.UtcNow.AddDays(-1).ToString("yyyyMMdd"));
+            Assert.Equal(0, CommonData.getRollDiceCount());
+            Assert.True(CommonData.isOKRollDice());
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace Tests
             { ""m_no"": 1, ""id"": ""hero"", ""pw"": ""hero123"", ""name"": ""Hero"", ""gold"": 5000, ""level"": 3, ""exp"": 40, ""open_stage"": 3,
               ""treeman1"": 2, ""treeman2"": 1, ""archer"": 1, ""magic3"": 5, ""hp_stone"": 1, ""att_stone"": 1, ""gold_stone"": 2, ""fireball"": 1, ""lang"": ""Korean"",
               ""monsters"": [""treeman1"", ""archer""], ""pvp_monsters"": [""treeman1"", ""treeman2"", ""archer""], ""pvp_ladder"": 1020 },
-            { ""m_no"": 2, ""id"": ""rival"", ""pw"": ""rival123"", ""name"": ""Rival"", ""gold"": 100, ""treeman1"": 3, ""sword"": 2, ""magic1"": 1,
+            { ""m_no"": 2, ""id"": ""rival"", ""pw"": ""rival123"", ""name"": ""Rival"", ""gold"": 100, ""level"": 15, ""treeman1"": 3, ""sword"": 2, ""magic1"": 1,
               ""pvp_monsters"": [""treeman1"", ""sword"", ""magic1""], ""pvp_ladder"": 990 },
             { ""m_no"": 3, ""id"": ""guest3"", ""pw"": ""guest3pw"", ""is_guest"": 1 },
             { ""m_no"": 4, ""id"": ""testuser1"", ""pw"": ""<TEST_PASSWORD>"", ""name"": ""Mr.Tester"" },

@@ -126,7 +126,10 @@ namespace Tests
             Assert.True(play.Active(Cam + "Orders/CoverMe"));
             play.Do("click " + Cam + "Orders");
             Assert.True(play.Active(Cam + "Orders/FollowMe"));
+            Pc.mp = 99;
+            play.Do("click " + Cam + "Cards/Card#2", "wait 0.5");
             Assert.All(GameObject.FindGameObjectsWithTag("ally").Where(a => a.name != "Player"), a => Assert.Equal(3, a.GetComponent<MonsterAI>().attackType));
+            Assert.Contains(GameObject.FindGameObjectsWithTag("ally"), a => a.name == "Archer");
             play.Do("click " + Cam + "Orders");
             Assert.True(play.Active(Cam + "Orders/Attack"));
         }
@@ -143,9 +146,9 @@ namespace Tests
             play.Do("wait 0.1");
             Assert.Equal(new[] { "4", "0 / 400" }, new[] { "UserUI/Level", "UserUI/EXP/Label" }.Select(p => play.Text(Cam + p)));
             Assert.Contains(GameObject.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>(), l => l.text == "Level Up!");
-            Pc.level = 10;
+            Pc.level = 25;
             Pc.gotchaMonster(0, 99999);
-            Assert.Equal(10, Pc.level);
+            Assert.Equal(25, Pc.level);
         }
 
         [Fact]
@@ -161,13 +164,14 @@ namespace Tests
             Assert.Equal("Stage 3 Clear!", play.Text(p + "Title"));
             Assert.StartsWith("65 : ", play.Text(p + "Time"));
             play.Do("wait 2.5");
-            Assert.Equal(new[] { "300", "30" }, new[] { "StageGold", "StoneGold" }.Select(n => play.Text(p + n)));
+            Assert.Equal(119f, Pc.getGold());
+            Assert.Equal(new[] { "419", "41" }, new[] { "StageGold", "StoneGold" }.Select(n => play.Text(p + n)));
             Assert.Equal(4, AccountManager.Instance.userInfo.open_stage);
             play.Do("click " + p + "Next");
             Assert.Equal("STAGE 4", play.Text(Cam + "StageSprite/Label"));
             WWWSender.Instance.getBase(c => { });
             play.Host.Settle();
-            Assert.Equal(new object[] { 4, 5330f }, new object[] { AccountManager.Instance.userInfo.open_stage, AccountManager.Instance.userInfo.gold });
+            Assert.Equal(new object[] { 4, 5460f }, new object[] { AccountManager.Instance.userInfo.open_stage, AccountManager.Instance.userInfo.gold });
         }
 
         [Fact]
