@@ -131,6 +131,13 @@ namespace Example
         static void StageTemplates()
         {
             foreach (LOCATION_ID place in Enum.GetValues(typeof(LOCATION_ID))) Engine.RegisterTemplate("Terrain/" + place, Effect(place.ToString()));
+            Template("CharacterPrefab/Player", Player);
+            MonsterTemplates();
+        }
+
+        /// <summary>The monsters and their damage label, for the stage and the pvp match.</summary>
+        static void MonsterTemplates()
+        {
             Template("UIPrefab/hpDamagePrefab", () =>
             {
                 var go = Go("hpDamage");
@@ -140,7 +147,6 @@ namespace Example
                 go.AddComponent<Fade>().seconds = 1.5f;
                 return go;
             });
-            Template("CharacterPrefab/Player", Player);
             for (int i = 0; i < (int)MONSTER_ID.Count; i++) Monster((MONSTER_ID)i);
         }
 

@@ -330,7 +330,7 @@ public partial class MFJsonParser
 			return info;
 		} catch (System.Exception ex) {
 			info = null;
-			Debug.LogFormat ("[WWWParser] error : {0}\n{1}", ex.ToString (), obj.ToString ());
+			Debug.LogFormat ("[WWWParser] error : {0}\n{1}", ex.ToString (), obj);
 		}
 
 		return info;

@@ -28,8 +28,36 @@ namespace Tests
             Assert.Equal("Drag & Drop down 3 monster cards you have", play.Faded(sub.TrimEnd('/')).Single());
             Assert.Equal(new[] { "Storm Mage" }, play.Find(sub + "Top").transform.Cast<Transform>().Select(t => t.GetComponent<PVPMonsterCardRow>().name_lbl.text));
             Assert.Equal(3, play.Find(sub + "Bottom").transform.childCount);
-            play.Do("click " + sub + "Play");
-            Assert.Equal("pvp", Engine.SceneName);
+            play.Do("click " + sub + "Play", "wait 30", "click " + Cam + "PVPResultPanel/Home", "open " + Cam + "PVPPanel");
+            Assert.Equal(2, play.Find(Pvp + "History").transform.childCount);
+            Assert.False(play.Active(Pvp + "History/HistoryRow#2/Revenge"));
+        }
+
+        [Fact]
+        public void MatchFightsBothLineUpsAndSavesTheResult()
+        {
+            play.Login().Do("open " + Cam + "PVPPanel", "click " + Pvp + "Play", "click " + Pvp + "PVPSubPanel/Play", "wait 0.1");
+            Assert.Equal(new[] { "Tree Man", "Big Tree Man", "Archer" }, GameObject.FindGameObjectsWithTag("ally").Select(a => a.name));
+            Assert.Equal(new[] { 45, 50, 22 }, GameObject.FindGameObjectsWithTag("enermy").Select(e => e.GetComponent<MonsterAI>().hp));
+            Assert.Equal(new[] { "pvp_bgm", "pvp_start" }, play.Find("PVPManager").GetComponents<AudioSource>().Take(2).Select(s => s.lastPlayed.name));
+            play.Do("wait 30");
+            Assert.Equal("Defeated by Rival !", play.Text(Cam + "PVPResultPanel/Detail"));
+            play.Do("click " + Cam + "PVPResultPanel/Home", "open " + Cam + "PVPPanel");
+            string row = Pvp + "History/HistoryRow/";
+            Assert.Equal(new[] { "DEFEAT", "Hero", "1,010", "Rival", "1,000" }, new[] { "Status", "MyName", "MyLadder", "EnemyName", "EnemyLadder" }.Select(n => play.Text(row + n)));
+            Assert.Equal("3", play.Text(row + "Score").Split('-')[1].Trim());
+            Assert.False(play.Active(row + "Revenge"));
+        }
+
+        [Fact]
+        public void NoOpponentTellsSoAndGoesBackToTheMenu()
+        {
+            play.Login().Do("open " + Cam + "PVPPanel", "click " + Pvp + "Play");
+            play.Server.Dispose();
+            play.Do("click " + Pvp + "PVPSubPanel/Play");
+            Assert.Equal("No opponent found", play.Message);
+            play.Do("click " + Cam + "SystemMessage/MessagePanel/Button1");
+            Assert.Equal("menu", Engine.SceneName);
         }
 
         [Fact]

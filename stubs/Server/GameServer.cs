@@ -325,6 +325,8 @@ namespace GameServer
             int win = (int)Num(r["win"]), lose = (int)Num(r["lose"]);
             me["pvp_ladder"] = Math.Max(0, (int)me["pvp_ladder"] + (won ? 10 : -10));
             rival["pvp_ladder"] = Math.Max(0, (int)rival["pvp_ladder"] + (won ? -10 : 10));
+            if (r["revenge_flag"] == "1")
+                foreach (var m in matches.Where(m => (int)m["m_no"] == (int)me["m_no"] && (int)m["pvp_m_no"] == (int)rival["m_no"])) m["revenge_flag"] = 0;
             string when = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             matches.Add(new JObject { ["m_no"] = me["m_no"], ["pvp_m_no"] = rival["m_no"], ["win_flag"] = won ? 1 : 0, ["revenge_flag"] = 0,
                 ["win"] = win, ["lose"] = lose, ["reg_datetime"] = when, ["monsters"] = LineUp(me), ["pvp_monsters"] = LineUp(rival) });
