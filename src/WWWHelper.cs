@@ -83,7 +83,7 @@ public class WWWHelper : MonoBehaviour {
 
 	private static WWWHelper intance;
 
-	private string url = "http://mf.api.example:4000/v1/";
+	private string url = "https://mf.api.example:4000/v1/";
 
 	// The server's address: PlayerPrefs "api_url" when set, otherwise the one written above.
 	private string apiUrl {
@@ -140,7 +140,7 @@ public class WWWHelper : MonoBehaviour {
 		string request = string.Format("{0}{1}?", apiUrl, getAPIRealPath(api_path));
 		if(data != null) {
 			foreach(KeyValuePair<string, string> kv in data) {
-				request = string.Format("{0}&{1}={2}", request, kv.Key, kv.Value);
+				request = string.Format("{0}&{1}={2}", request, kv.Key, Uri.EscapeDataString(kv.Value));
 			}
 		}
 
@@ -154,8 +154,10 @@ public class WWWHelper : MonoBehaviour {
 		string requestUrl = string.Format("{0}{1}", apiUrl, getAPIRealPath(api_path));
 
 		WWWForm form = new WWWForm();
-		foreach(KeyValuePair<string, string> kv in data) {
-			form.AddField(kv.Key, kv.Value);
+		if(data != null) {
+			foreach(KeyValuePair<string, string> kv in data) {
+				form.AddField(kv.Key, kv.Value);
+			}
 		}
 
 		WWW www = new WWW(requestUrl, form.data, headers);

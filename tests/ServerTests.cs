@@ -68,6 +68,18 @@ namespace Tests
         }
 
         [Fact]
+        public void HelperSendsQueryValuesWhole()
+        {
+            Login("hero", "hero123");
+            var data = new Dictionary<string, string> { { "name", "Hero & Co" } };
+            Assert.Equal(Code.success, Send(done => WWWHelper.Instance.get(API_PATH.change_name, (j, c) => done(c), data)));
+            Send(done => Ws.getBase(done));
+            Assert.Equal("Hero & Co", User.name);
+            Assert.Equal(Code.success, Send(done => WWWHelper.Instance.post(API_PATH.logout, (j, c) => done(c))));
+            Assert.False(Valid());
+        }
+
+        [Fact]
         public void NamesAreUnique()
         {
             Login("hero", "hero123");
