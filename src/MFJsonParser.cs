@@ -169,13 +169,13 @@ public partial class MFJsonParser
 	}
 
 	/// <summary>
-	/// Returns null when recv is not an array. One bad record stops the loop, but records already
-	/// read are kept.
+	/// Returns null when recv is missing or not an array. One bad record stops the loop, but records
+	/// already read are kept.
 	/// </summary>
 	public List<PVPRecord> parsePVPHistoryList (JSONObject obj)
 	{
 		JSONObject elem = checkJsonObject (obj);
-		if (!elem.IsArray) {
+		if (elem == null || !elem.IsArray) {
 			return null;
 		}
 
@@ -200,11 +200,19 @@ public partial class MFJsonParser
 	public List<PVPRank> parsePVPRank (JSONObject obj, out int leftSec)
 	{
 		JSONObject elem = checkJsonObject (obj);
+		leftSec = 0;
+		if (elem == null) {
+			return null;
+		}
 
 		JSONObject rankObj = elem.GetField ("rank");
-		// leftSec is read before the array check, so it is set even when null is returned.
-		leftSec = (int)elem.GetField("left_sec").f;
-		if (!rankObj.IsArray) {
+		// leftSec is read before the array check, so it is set even when null is returned; it stays 0
+		// when the reply has none.
+		JSONObject leftSecObj = elem.GetField("left_sec");
+		if (leftSecObj != null) {
+			leftSec = (int)leftSecObj.f;
+		}
+		if (rankObj == null || !rankObj.IsArray) {
 			return null;
 		}
 			

@@ -36,7 +36,7 @@ public class PVPPanel : MonoBehaviour {
 		smm.showLoadingPanel();
 		WWWSender.Instance.getPVPHistory (delegate(System.Collections.Generic.List<PVPRecord> list, WWWHelper.STATUS_CODE code) {
 			smm.hideLoadingPanel();
-			if(code == WWWHelper.STATUS_CODE.success){
+			if(code == WWWHelper.STATUS_CODE.success && list != null){
 				int w_cnt = 0;
 				int l_cnt = 0;
 				// w_cnt and l_cnt are counted here but never shown.

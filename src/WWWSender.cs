@@ -357,7 +357,7 @@ public class WWWSender : MonoBehaviour {
 			List<PVPRank> interPVPRankList = new List<PVPRank>();
 			int rank = 0;
 			if(code == WWWHelper.STATUS_CODE.success) {
-				interPVPRankList = wp.parsePVPRank(jsonObj, out rank);
+				interPVPRankList = wp.parsePVPRank(jsonObj, out rank) ?? interPVPRankList;
 			}
 
 			callBack(code, interPVPRankList, rank);

@@ -63,6 +63,14 @@ namespace Tests
             Assert.Equal(99, left);
             Assert.Equal(1010, rank[0].ladder);
             Assert.Equal(MONSTER_ID.sword, rank[0].monsters.Single().id);
+
+            var noRecv = new JSONObject("{\"status\":100}", -2, false, false);
+            Assert.Null(parser.parsePVPHistoryList(noRecv));
+            Assert.Null(parser.parsePVPRank(noRecv, out left));
+            Assert.Null(parser.parsePVPRank(Reply("{\"left_sec\":5}"), out left));
+            Assert.Equal(5, left);
+            Assert.Single(parser.parsePVPRank(Reply("{\"rank\":[{\"name\":\"Top\",\"monsters\":" + lineUp + "}]}"), out left));
+            Assert.Equal(0, left);
         }
 
         [Fact]
