@@ -36,7 +36,7 @@ public class PVPSubPanel : MonoBehaviour {
 			}
 			MonsterInfo monsterInfo = mm.getMonsterInfo(id, level);
 			GameObject parentObj;
-			if(selectedCards.Contains(id)){
+			if(selectedCards != null && selectedCards.Contains(id)){
 				parentObj = btm_grid.gameObject;
 			}else{
 				parentObj = top_grid.gameObject;

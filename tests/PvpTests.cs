@@ -81,6 +81,16 @@ namespace Tests
         }
 
         [Fact]
+        public void CardSelectionWithoutASavedLineUpListsEveryCardAbove()
+        {
+            play.Login();
+            AccountManager.Instance.userInfo.pvp_monsters = null;
+            play.Do("open " + Cam + "PVPPanel", "click " + Pvp + "Play");
+            Assert.Equal(4, play.Find(Pvp + "PVPSubPanel/Top").transform.childCount);
+            Assert.Equal(0, play.Find(Pvp + "PVPSubPanel/Bottom").transform.childCount);
+        }
+
+        [Fact]
         public void RankingListsPlayersByLadder()
         {
             play.Login().Do("open " + Cam + "PVPPanel", "click " + Pvp + "Rank");
