@@ -40,7 +40,7 @@ namespace Example
             var user = Go("UserUI", cam);
             Slider(user, "HP", "PlayerHP");
             Slider(user, "MP", "PlayerMP");
-            Label(Go("EXP", user), "Label");
+            Label(Slider(user, "EXP").gameObject, "Label");
             Go("Gold", user, true, "GoldLabel").AddComponent<UILabel>();
             Go("Level", user, true, "LevelLabel").AddComponent<UILabel>();
             Set(Go("Screen", cam, true, "NGUIscreenSize").AddComponent<UIWidget>(), "width", 1280, "height", 720);

@@ -92,6 +92,7 @@ public class PlayerCtrl : MonoBehaviour {
 		HP_gm = GameObject.FindGameObjectWithTag("PlayerHP");
 		MP_gm = GameObject.FindGameObjectWithTag("PlayerMP");
 		
+		EXP_slider = GameObject.Find("UI Root/Camera/UserUI/EXP").GetComponent<UISlider>();
 		exp_label = GameObject.Find("UI Root/Camera/UserUI/EXP/Label").GetComponent<UILabel>();
 		
 		damagePrefab = Resources.Load("UIPrefab/hpDamagePrefab") as GameObject;
@@ -113,7 +114,7 @@ public class PlayerCtrl : MonoBehaviour {
 		hp = su.hp + sm.getStoneSpecInfo(STONE_ID.hp_stone, info.hp_stone);
 		mp = su.mp + sm.getStoneSpecInfo(STONE_ID.mp_stone, info.mp_stone);
 		att = su.att + sm.getStoneSpecInfo(STONE_ID.att_stone, info.att_stone);
-		mpRecover += sm.getStoneSpecInfo(STONE_ID.mprecover_stone, info.mprecover_stone);
+		mpRecover = 1 + sm.getStoneSpecInfo(STONE_ID.mprecover_stone, info.mprecover_stone);
 		float baseDex = su.dex;
 		float dexplus = baseDex * (sm.getStoneSpecInfo(STONE_ID.dex_stone, info.dex_stone)/100f);
 		// The dex bonus is a percent of base dex: base 20 with a 10 stone value gives 22.
@@ -290,7 +291,7 @@ public class PlayerCtrl : MonoBehaviour {
 
 		if( level < am.getUserMaxLevel()) {
 			newValue = (float)exp / expMax;
-			
+			EXP_slider.value = newValue;
 			exp_label.text = exp.ToString("n0") + " / " + expMax.ToString("n0");
 		}
 	}

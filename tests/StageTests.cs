@@ -142,10 +142,16 @@ namespace Tests
             Kill(Enemies.First());
             play.Do("wait 0.1");
             Assert.Equal(new[] { "16", "66 / 300" }, new[] { "UserUI/Gold", "UserUI/EXP/Label" }.Select(p => play.Text(Cam + p)));
+            Assert.Equal(0.22f, play.Find(Cam + "UserUI/EXP").GetComponent<UISlider>().value, 3);
+            AccountManager.Instance.userInfo.mprecover_stone = 3;
             Pc.gotchaMonster(0, 300);
             play.Do("wait 0.1");
             Assert.Equal(new[] { "4", "0 / 400" }, new[] { "UserUI/Level", "UserUI/EXP/Label" }.Select(p => play.Text(Cam + p)));
             Assert.Contains(GameObject.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>(), l => l.text == "Level Up!");
+            Pc.gotchaMonster(0, 400);
+            Pc.mp = 0;
+            play.Do("wait 1");
+            Assert.Equal(4, Pc.mp);
             Pc.level = 25;
             Pc.gotchaMonster(0, 99999);
             Assert.Equal(25, Pc.level);
