@@ -56,9 +56,8 @@ public class MFServerTest : MonoBehaviour
                 Debug.LogErrorFormat("구매 실패!!");
 				return;
             } 
+			play();
 		});
-
-		play();
 
 	}
 

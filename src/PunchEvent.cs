@@ -26,7 +26,7 @@ public class PunchEvent : UnityEngine.MonoBehaviour
 			if( col.transform.tag == "ally" )
 			{
 				ma.audio1Play(this.hitClip, 1.0f, 1.0f, 1);
-				UnityEngine.Object.Instantiate( this.hitSfx, col.contacts[ 0 ].point, UnityEngine.Quaternion.Euler( col.contacts[ 0 ].point - this.transform.position ) );
+				UnityEngine.Object.Instantiate( this.hitSfx, col.contacts[ 0 ].point, UnityEngine.Quaternion.LookRotation( col.contacts[ 0 ].point - this.transform.position ) );
 				StartCoroutine( this.hitControl( col.gameObject ) );
 			}
 		}
@@ -35,7 +35,7 @@ public class PunchEvent : UnityEngine.MonoBehaviour
 			if( col.transform.tag == "enermy" )
 			{
 				ma.audio1Play(this.hitClip, 1.0f, 1.0f, 1);
-				UnityEngine.Object.Instantiate( this.hitSfx, col.contacts[ 0 ].point, UnityEngine.Quaternion.Euler( col.contacts[ 0 ].point - this.transform.position ) );
+				UnityEngine.Object.Instantiate( this.hitSfx, col.contacts[ 0 ].point, UnityEngine.Quaternion.LookRotation( col.contacts[ 0 ].point - this.transform.position ) );
 				StartCoroutine( this.hitControl( col.gameObject ) );
 			}
 		}

@@ -274,7 +274,8 @@ public class StageGameManager : MonoBehaviour {
 
 		// The slider shows the ally share of total HP, e.g. ally 300 and enemy 100 give 1/(1/3+1)
 		// = 0.75.
-		float vs=(float)enermysHp/(float)allyHp;
+		// With neither side on the field the slider stands at the middle.
+		float vs=(allyHp+enermysHp==0) ? 1f : (float)enermysHp/(float)allyHp;
 		vsSlider.value=1f/(vs+1);
 	}
 

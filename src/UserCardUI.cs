@@ -45,6 +45,7 @@ public class UserCardUI : MonoBehaviour
         float pointAnimDurationSec = 2f;
         float pointAnimTimer = 0f;
         float currentGold = AccountManager.Instance.userInfo.gold;
+        float startGold = lastestGold;
         // delta is never read; the direction comes from the Lerp endpoints.
         float delta = (lastestGold > currentGold)? -1f : 1f;
         float displayedGold = lastestGold;
@@ -57,15 +58,16 @@ public class UserCardUI : MonoBehaviour
 
             float prcComplete = pointAnimTimer / pointAnimDurationSec;
 
-            displayedGold = Mathf.Lerp(lastestGold, currentGold, prcComplete);
+            displayedGold = Mathf.Lerp(startGold, currentGold, prcComplete);
             goldLabel.text = displayedGold.ToString("n0");
+            lastestGold = displayedGold;
 
             // Waits for the next physics step, while the timer advances by Time.deltaTime.
             yield return new WaitForFixedUpdate();
         }
 
-        // Not reached when the coroutine is stopped, so a restarted count begins from the previous
-        // lastestGold.
+        // lastestGold follows the shown value, so a count restarted midway begins where this one
+        // stood.
         lastestGold = currentGold;
     }
 }

@@ -169,10 +169,10 @@ public class WWWSender : MonoBehaviour {
 		
 		IDictionary<string, string> data = new Dictionary<string,string>();
 
-		data.Add("gold", gold.ToString());
-		data.Add("gold_delta", gold_delta.ToString());
+		data.Add("gold", gold.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		data.Add("gold_delta", gold_delta.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		data.Add("level", level.ToString());
-		data.Add("exp", exp.ToString());
+		data.Add("exp", exp.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		data.Add("stage", open_stage.ToString());
 		data.Add("completed", completed ? "true" : "false");
 
@@ -192,7 +192,7 @@ public class WWWSender : MonoBehaviour {
 		
 		IDictionary<string, string> data = new Dictionary<string,string>();
 		
-		data.Add("gold_delta", added_gold.ToString());
+		data.Add("gold_delta", added_gold.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 		wh.post(API_PATH.dice, (jsonObject, statusCode) => {
 			float gold = 0f;
