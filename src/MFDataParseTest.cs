@@ -49,22 +49,22 @@ public class MFDataParseTest : MonoBehaviour
                 int treeman1Cnt = info.treeman1;
                 int treeman2Cnt = info.treeman2;
                 int treeman3Cnt = info.treeman3;
-                int archerCCnt = info.archer;
-                int magic1CCnt = info.magic1;
-                int magic2CCnt = info.magic2;
+                int archerCnt = info.archer;
+                int magic1Cnt = info.magic1;
+                int magic2Cnt = info.magic2;
                 int magic3Cnt = info.magic3;
-                int troll1CCnt = info.troll1;
-                int troll2CCnt = info.troll2;
+                int troll1Cnt = info.troll1;
+                int troll2Cnt = info.troll2;
                 int swordCnt = info.sword;
 
                 // Placeholders {0} to {9} follow the argument order below, so a new count must be
                 // added in both places.
                 Debug.LogFormat(
-                    "treeman1Cnt:{0}, treeman2Cnt:{1}, treeman3Cnt:{2}, archerCCnt:{3}, " +
-                    "magic1CCnt:{4}, magic2CCnt:{5}, magic3Cnt:{6}, troll1CCnt:{7}, " +
-                    "troll2CCnt:{8}, swordCnt:{9}", 
-                    treeman1Cnt, treeman2Cnt, treeman3Cnt, archerCCnt, magic1CCnt, 
-                    magic2CCnt, magic3Cnt, troll1CCnt, troll2CCnt, swordCnt);
+                    "treeman1Cnt:{0}, treeman2Cnt:{1}, treeman3Cnt:{2}, archerCnt:{3}, " +
+                    "magic1Cnt:{4}, magic2Cnt:{5}, magic3Cnt:{6}, troll1Cnt:{7}, " +
+                    "troll2Cnt:{8}, swordCnt:{9}", 
+                    treeman1Cnt, treeman2Cnt, treeman3Cnt, archerCnt, magic1Cnt, 
+                    magic2Cnt, magic3Cnt, troll1Cnt, troll2Cnt, swordCnt);
             }
         }
         catch ( Exception e )
@@ -76,9 +76,9 @@ public class MFDataParseTest : MonoBehaviour
         Debug.LogFormat("done!");
     }
 
-    private void parseLangCurrenct()
+    private void parseLangCurrency()
     {
-        Debug.LogFormat("#### parseLangCurrenct");
+        Debug.LogFormat("#### parseLangCurrency");
         // Unlike the dice and stage checks, this has no try block, so a parse exception propagates
         // to the caller.
         List<StoreCurrencyItem> items = mfParser.parseStoreCurrencyItems();
@@ -91,7 +91,7 @@ public class MFDataParseTest : MonoBehaviour
     private void parseShop()
     {
         Debug.LogFormat("#### parseShop");
-        List<StoreItem> items = mfParser.parseStorItems();
+        List<StoreItem> items = mfParser.parseStoreItems();
         foreach( StoreItem item in items)
         {
             Debug.LogFormat("{0},{1},{2},{3}", item.idx, item.item_id, item.name, item.KRW);

@@ -61,7 +61,7 @@ public partial class MFJsonParser
 	/// Not wrapped in a try, so a missing Data/shop asset throws to the caller. Each row has its
 	/// own try, so a bad row is logged and skipped.
 	/// </summary>
-	public List<StoreItem> parseStorItems ()
+	public List<StoreItem> parseStoreItems ()
 	{
 		string assetFile = "Data/shop";
 		TextAsset itemsTxt = Resources.Load(assetFile) as TextAsset;
@@ -244,7 +244,7 @@ public partial class MFJsonParser
 	/// Expects an array of plain name strings. Text that is not an array gives an empty list.
 	/// Entries whose conversion throws are logged and skipped.
 	/// </summary>
-	public List<MONSTER_ID> getMongerListFromJson(string txt){
+	public List<MONSTER_ID> getMonsterListFromJson(string txt){
 		List<MONSTER_ID> items = new List<MONSTER_ID>();
 
 		txt = txt.Replace("\\\"", "\"");
@@ -331,9 +331,9 @@ public partial class MFJsonParser
 
 			// monsters and pvp_monsters arrive as JSON arrays stored inside strings.
 			string monsterJsonStr = elem.GetField ("monsters").str;
-			info.monsters = getMongerListFromJson(monsterJsonStr);
+			info.monsters = getMonsterListFromJson(monsterJsonStr);
 			string pvpMonsterJsonStr = elem.GetField ("pvp_monsters").str;
-			info.pvp_monsters = getMongerListFromJson(pvpMonsterJsonStr);
+			info.pvp_monsters = getMonsterListFromJson(pvpMonsterJsonStr);
 
 			return info;
 		} catch (System.Exception ex) {

@@ -28,7 +28,7 @@ public class MenuMonsterCard : MonoBehaviour {
 	private MenuGameManager mgm;
 	private float originalWidth;
 	private MonsterPanel monsterPanel;
-	private bool isToggleInt;
+	private bool isToggleInit;
 
 	private void Awake(){
 		mgm = MenuGameManager.Instance;
@@ -187,8 +187,8 @@ public class MenuMonsterCard : MonoBehaviour {
 		mgm.playNormalBtn();
 		// The first toggle callback is skipped. The code assumes that call comes from setup and
 		// not from the player.
-		if(!isToggleInt){
-			isToggleInt = true;
+		if(!isToggleInit){
+			isToggleInit = true;
 			return;
 		}
 		bool isOn = equipped_widget.value;

@@ -17,7 +17,7 @@ public class PVPCamera : UnityEngine.MonoBehaviour {
 	private void LateUpdate()
 	{
 		var joystickVer_value = this.joystick_left.position.y; 
-		var joyscickHor_value = this.joystick_left.position.x;
+		var joystickHor_value = this.joystick_left.position.x;
 
 		// The right stick's y drives pitch (euler x) and its x drives yaw (euler y), despite the
 		// variable names.
@@ -26,8 +26,8 @@ public class PVPCamera : UnityEngine.MonoBehaviour {
 
 		var pos = this.tr.position;
 
-		if( joystickVer_value != 0 || joyscickHor_value != 0 ) 
-			this.tr.position = pos + this.tr.forward * joystickVer_value + this.tr.right * joyscickHor_value;
+		if( joystickVer_value != 0 || joystickHor_value != 0 ) 
+			this.tr.position = pos + this.tr.forward * joystickVer_value + this.tr.right * joystickHor_value;
 
 		var rot = this.tr.eulerAngles;
 

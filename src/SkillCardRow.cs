@@ -25,7 +25,7 @@ public class SkillCardRow : MonoBehaviour
     private SystemMessageManager sm;
     private MenuGameManager mgm;
 
-    // memer
+    // member
     private SKILL_ID id = SKILL_ID.Count;
 
     // method
@@ -100,12 +100,12 @@ public class SkillCardRow : MonoBehaviour
 
         if (level == 0)
         {
-            IAPManager iapMmanager = IAPManager.Instance;
+            IAPManager iapManager = IAPManager.Instance;
             ITEM_ID_GROUP item_id = CommonData.convertSkillToIAPItem(id);
             sm.showLoadingPanel();
             // The loading panel is hidden on every store callback, success or not; a failed store
             // purchase shows no message.
-            iapMmanager.BuyConsumable(item_id, (product_item_id, isSuccess, product) => {
+            iapManager.BuyConsumable(item_id, (product_item_id, isSuccess, product) => {
                 sm.hideLoadingPanel();
                 if (isSuccess)
                 {

@@ -28,12 +28,12 @@ public class StagePanel : MonoBehaviour
         StageManager sm = StageManager.Instance;
         int stageSize = sm.getMaxStage();
         int userOpenstage = AccountManager.Instance.userInfo.open_stage;
-        int seletedStage = CommonData.curStage;
+        int selectedStage = CommonData.curStage;
         int lastOpenStage = AccountManager.Instance.userInfo.open_stage;
-        int scrollTarget = seletedStage;
+        int scrollTarget = selectedStage;
         // Example: curStage 7 with open_stage 4 centres on stage 4, so the view never lands on a
         // locked stage.
-        if (lastOpenStage < seletedStage)
+        if (lastOpenStage < selectedStage)
         {
             scrollTarget = lastOpenStage;
         }

@@ -17,7 +17,7 @@ public class StoneCardRow : MonoBehaviour
     private SystemMessageManager sm;
     private MenuGameManager mgm;
 
-    // memer
+    // member
     private STONE_ID stoneID = STONE_ID.att_stone;
 
     // method

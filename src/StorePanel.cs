@@ -33,7 +33,7 @@ public class StorePanel : MonoBehaviour
         storeItems = new List<StoreItem>();
         storeCurrencyItem = new List<StoreCurrencyItem>();
 
-        storeItems = jsonParser.parseStorItems();
+        storeItems = jsonParser.parseStoreItems();
         storeCurrencyItem = jsonParser.parseStoreCurrencyItems();
     }
 
@@ -139,7 +139,7 @@ public class StorePanel : MonoBehaviour
     void BindEvent()
     {
         // Each manager may be missing, so its buttons are left without handlers.
-        ADManager adMnager = FindObjectOfType<ADManager>();
+        ADManager adManager = FindObjectOfType<ADManager>();
         IAPManager iapManager = FindObjectOfType<IAPManager>();
         SystemMessageManager sm = SystemMessageManager.Instance;
         WWWSender ws = WWWSender.Instance;
@@ -152,7 +152,7 @@ public class StorePanel : MonoBehaviour
             UIButton btn = child.GetComponent<UIButton>();
             if (name.Equals("AD"))
             {
-                if (adMnager == null)
+                if (adManager == null)
                 {
                     continue;
                 }
@@ -163,14 +163,14 @@ public class StorePanel : MonoBehaviour
                     // Range(1, 100) gives 1 to 99, so 9 of the 99 values go to the Google ad.
                     int randRate = UnityEngine.Random.Range(1, 100);
                     if (randRate < 10) {
-                        adMnager.showGoogleAd();
+                        adManager.showGoogleAd();
                         // The Google path grants the reward after a fixed 3 s without waiting for
                         // the ad result; the Unity path rewards only on Finished.
                         Invoke("adReward", 3f);
                     }
                     else
                     {
-                        adMnager.showUnityAd((adResult) =>
+                        adManager.showUnityAd((adResult) =>
                         {
                             switch (adResult)
                             {

@@ -13,8 +13,8 @@ public class UserCardUI : MonoBehaviour
     [SerializeField]
     private UILabel nameLabel;
 
-    private float lastestGold;
-    private IEnumerator countOntGoldUIIE;
+    private float latestGold;
+    private IEnumerator countGoldUIIE;
 
     void Start()
     {
@@ -23,32 +23,32 @@ public class UserCardUI : MonoBehaviour
         expLabel.text = userInfo.exp.ToString("n0");
         nameLabel.text = string.Format("LV. {0}", userInfo.level);
 
-        lastestGold = userInfo.gold;
+        latestGold = userInfo.gold;
     }
 
     public void refreshGoldUI()
     {
-        if (countOntGoldUIIE != null)
+        if (countGoldUIIE != null)
         {
-            StopCoroutine(countOntGoldUIIE);
+            StopCoroutine(countGoldUIIE);
         }
 
-        countOntGoldUIIE = countOntGoldUI();
-        StartCoroutine(countOntGoldUIIE);
+        countGoldUIIE = countGoldUI();
+        StartCoroutine(countGoldUIIE);
     }
 
     /// <summary>
     /// Counts the gold label from the last shown value to the current gold over 2 s.
     /// </summary>
-    IEnumerator countOntGoldUI()
+    IEnumerator countGoldUI()
     {
         float pointAnimDurationSec = 2f;
         float pointAnimTimer = 0f;
         float currentGold = AccountManager.Instance.userInfo.gold;
-        float startGold = lastestGold;
+        float startGold = latestGold;
         // delta is never read; the direction comes from the Lerp endpoints.
-        float delta = (lastestGold > currentGold)? -1f : 1f;
-        float displayedGold = lastestGold;
+        float delta = (latestGold > currentGold)? -1f : 1f;
+        float displayedGold = latestGold;
 
         // The loop ends when prcComplete reaches 1, because Lerp clamps and then returns
         // currentGold exactly.
@@ -60,14 +60,14 @@ public class UserCardUI : MonoBehaviour
 
             displayedGold = Mathf.Lerp(startGold, currentGold, prcComplete);
             goldLabel.text = displayedGold.ToString("n0");
-            lastestGold = displayedGold;
+            latestGold = displayedGold;
 
             // Waits for the next physics step, while the timer advances by Time.deltaTime.
             yield return new WaitForFixedUpdate();
         }
 
-        // lastestGold follows the shown value, so a count restarted midway begins where this one
+        // latestGold follows the shown value, so a count restarted midway begins where this one
         // stood.
-        lastestGold = currentGold;
+        latestGold = currentGold;
     }
 }

@@ -81,7 +81,7 @@ public class WWWHelper : MonoBehaviour {
 		dup_iap_receipt = -7002
 	}
 
-	private static WWWHelper intance;
+	private static WWWHelper instance;
 
 	private string url = "https://mf.api.example:4000/v1/";
 
@@ -94,16 +94,16 @@ public class WWWHelper : MonoBehaviour {
 
 	public static WWWHelper Instance {
 		get {
-			if(intance == null) {
-				intance = FindObjectOfType<WWWHelper>(); 
+			if(instance == null) {
+				instance = FindObjectOfType<WWWHelper>(); 
 			}
 
-			if(intance == null) {
+			if(instance == null) {
 				var go = new GameObject();
 				go.name = "WWWHelper";
-				intance = go.AddComponent (typeof(WWWHelper)) as WWWHelper;
+				instance = go.AddComponent (typeof(WWWHelper)) as WWWHelper;
 			}
-			return intance;
+			return instance;
 		}
 	}
 

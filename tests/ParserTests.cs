@@ -18,7 +18,7 @@ namespace Tests
             Assert.Equal(50, monsters.Count);
             Assert.Equal(MONSTER_ID.troll2, monsters.Last().id);
             Assert.Equal(LOCATION_ID.castle, parser.parseStageInfo().Last().location);
-            var shop = parser.parseStorItems();
+            var shop = parser.parseStoreItems();
             Assert.Equal(8, shop.Count);
             Assert.All(shop, item => Assert.Equal("aos", item.os));
             Assert.Contains(parser.parseStoreCurrencyItems(), c => c.lang == "Korean" && c.currency == "KRW");
