@@ -309,7 +309,7 @@ public class MonsterAI : MonoBehaviour {
 		} else {
 			// opts[1] == 1 marks a knocking hit. The knock flag clears after 0.5 seconds, and
 			// FixedUpdate stops movement while a knock state plays.
-			if (opts[1] == 1) {
+			if (opts[1] == MONSTER_ATTACK_TYPE.PUNCHKUCK) {
 				
 				//knock-back sfx play
 				if (knockClip)

@@ -97,7 +97,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 		ae.damage = ma.att;
 		
 		//origin attack
-		ae.damageType = 0;
+		ae.damageType = MONSTER_ATTACK_TYPE.SLASH;
 		
 		ma.audio1Play(attack1Audio, 1f, 1f, 1);
 	}
@@ -112,7 +112,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 		fbe.damage = ma.att;
 		
 		//origin attack
-		fbe.damageType = 0;
+		fbe.damageType = MONSTER_ATTACK_TYPE.SLASH;
 		
 		// The normal fireball adds to the count that sets off the alternate attack;
 		// TriggerFireBall2, doing double damage, resets it.
@@ -127,7 +127,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 		fbe.damage = ma.att * 2;
 		
 		//fire type fireball attack
-		fbe.damageType = 1;
+		fbe.damageType = MONSTER_ATTACK_TYPE.PUNCHKUCK;
 		
 		ma.resetFirstAttack();
 	}
@@ -147,7 +147,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 			aee.damage = ma.att * 3;
 			
 			//fire type fireball attack
-		    aee.damageType = 1;
+		    aee.damageType = MONSTER_ATTACK_TYPE.PUNCHKUCK;
 			
 		    
 			aee.enermyFlag = ma.enermyFlag;
@@ -160,7 +160,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 			aee.damage = ma.att * 2;
 			
 			//origin attack
-			aee.damageType = 0;
+			aee.damageType = MONSTER_ATTACK_TYPE.SLASH;
 			
 			aee.enermyFlag = ma.enermyFlag;
 		}
@@ -223,7 +223,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 				aee.damage = ma.att;
 				
 				//origin attack
-			    aee.damageType = 0;
+			    aee.damageType = MONSTER_ATTACK_TYPE.SLASH;
 			
 				aee.enermyFlag = ma.enermyFlag;	
 			}
@@ -240,7 +240,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 				aee.damage = ma.att * 2;
 				
 				//fire type fireball attack
-			    aee.damageType = 1;
+			    aee.damageType = MONSTER_ATTACK_TYPE.PUNCHKUCK;
 			
 				aee.enermyFlag = ma.enermyFlag;
 			}
@@ -264,7 +264,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 			aee.damage = ma.att;
 			
 			//fire type fireball attack
-			aee.damageType = 1;
+			aee.damageType = MONSTER_ATTACK_TYPE.PUNCHKUCK;
 			
 			aee.enermyFlag = ma.enermyFlag;	
 			
@@ -282,7 +282,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 				aee.damage = ma.att * 2;
 				
 				//fire type fireball attack
-				aee.damageType = 1;
+				aee.damageType = MONSTER_ATTACK_TYPE.PUNCHKUCK;
 				
 				aee.enermyFlag = ma.enermyFlag;	
 			}

@@ -155,15 +155,15 @@ public class PlayerAnimatorEvent : MonoBehaviour {
 	void generateFireBall(Vector3 dir, int type, int damage) {
 		GameObject gm;
 		GameObject hitSfx;
-		int damageType = 0;
+		int damageType = MONSTER_ATTACK_TYPE.SLASH;
 		if( 1 == type) {
 			gm = fireballSfx1;
 			hitSfx = fireballExplodeSfx1;
-			damageType = 0;
+			damageType = MONSTER_ATTACK_TYPE.SLASH;
 		} else if( 2 == type) {
 			gm = fireballSfx2;
 			hitSfx = fireballExplodeSfx2;
-			damageType = 1;
+			damageType = MONSTER_ATTACK_TYPE.PUNCHKUCK;
 		} else {
 			return;
 		}

@@ -540,7 +540,7 @@ public class PlayerCtrl : MonoBehaviour {
 			audio1Play(dieClip, 0.5f, 1f, 1);
 			playerAlive = false;
 			sgm.setPlayerDead();
-		} else if( opts[1] == 1 ) {		// 맞아서 쓰러지는 상태
+		} else if( opts[1] == MONSTER_ATTACK_TYPE.PUNCHKUCK ) {		// 맞아서 쓰러지는 상태
 			audio1Play(knockClip, 0.3f, 1f, 1);
 			setKnockState();
 			

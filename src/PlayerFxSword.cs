@@ -71,7 +71,7 @@ public class PlayerFxSword : MonoBehaviour {
 					int [] opts = new int[2];
 					// Sword hits pass the player's att and never knock down.
 					opts[0] = pc.att;	// damage
-					opts[1] = 0;	// knock
+					opts[1] = MONSTER_ATTACK_TYPE.SLASH;	// knock
 					hitGm.SendMessage("hit", opts, SendMessageOptions.DontRequireReceiver);
 				}
 			}

@@ -47,7 +47,7 @@ public class PunchEvent : UnityEngine.MonoBehaviour
 	private System.Collections.IEnumerator hitControl( UnityEngine.GameObject gm )
 	{
 		gm.SendMessage( "hit", 
-                        new int[] { this.ma.att, 0 }, 
+                        new int[] { this.ma.att, MONSTER_ATTACK_TYPE.SLASH }, 
                         UnityEngine.SendMessageOptions.DontRequireReceiver );
 
 		yield return null;

@@ -85,7 +85,7 @@ public class SwordEvent : UnityEngine.MonoBehaviour
 											UnityEngine.Quaternion.identity );
 			ma.audio1Play(this.hitClip, 1.0f, 1.0f, 1);
 			hitGm.SendMessage( "hit", 
-                               new int[] { this.ma.att, 0 }, 
+                               new int[] { this.ma.att, MONSTER_ATTACK_TYPE.SLASH }, 
                                UnityEngine.SendMessageOptions.DontRequireReceiver );
 		}
 	}

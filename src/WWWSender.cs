@@ -45,7 +45,7 @@ public class WWWSender : MonoBehaviour {
 	public void getBase(System.Action<WWWHelper.STATUS_CODE> callBack) {
 		
 		IDictionary<string, string> data = new Dictionary<string, string>();
-		data.Add("app_ver", "v1");
+		data.Add("app_ver", CommonData.APP_VER);
 
 		wh.get(API_PATH.basic, (jsonObject, statusCode) => {
 			UserInfo uinfo = new UserInfo();
@@ -77,7 +77,7 @@ public class WWWSender : MonoBehaviour {
 		data.Add("pw",  pw);
 		data.Add("os", CommonData.getPlatform());
 		data.Add("lang", Application.systemLanguage.ToString());
-		data.Add("app_ver",  "v1");
+		data.Add("app_ver", CommonData.APP_VER);
 		
 		wh.post(API_PATH.enroll_old_login, (jsonObject, statusCode) => {
 			UserInfo uinfo = new UserInfo();
@@ -94,7 +94,7 @@ public class WWWSender : MonoBehaviour {
 		IDictionary<string, string> data = new Dictionary<string,string>();
 		data.Add("id", id);
 		data.Add("pw", pw);
-		data.Add("app_ver",  "v1");
+		data.Add("app_ver", CommonData.APP_VER);
 
 		wh.post(API_PATH.login, (jsonObject, statusCode) => {
 			UserInfo uinfo = new UserInfo();
@@ -112,7 +112,7 @@ public class WWWSender : MonoBehaviour {
 		data.Add("pw", pw);
 		data.Add("lang", Application.systemLanguage.ToString());
 		data.Add("os",CommonData.getPlatform());
-		data.Add("app_ver",  "v1");
+		data.Add("app_ver", CommonData.APP_VER);
 
 		wh.post(API_PATH.login_guest, (jsonObject, statusCode) => {
 			UserInfo uinfo = new UserInfo();
