@@ -26,7 +26,7 @@ public class CommonData {
 	public static void setUserInfoField(string id, int level){
 		// Sets the UserInfo field whose name equals id by reflection; the field must exist and be
 		// an int.
-		AccountManager.Instance.userInfo.GetType().GetField(id.ToString()).SetValue(AccountManager.Instance.userInfo,level);
+		AccountManager.Instance.userInfo.GetType().GetField(id).SetValue(AccountManager.Instance.userInfo,level);
 	}
 	public static string getStoneName(STONE_ID id){
 		string temp=id.ToString();

@@ -135,7 +135,6 @@ public class MenuMonsterCard : MonoBehaviour {
 			// Uses monsterInfo cached by drawUI, so drawUI must have run for the current level
 			// first.
 			int levelupGold = monsterInfo.user_levelup_gold;
-			int levelupPercentage = monsterInfo.user_levelup_percentage;
 
 			if(levelupGold > userGold) {
 				showNotEnoughGoldMsgPanel();

@@ -20,7 +20,7 @@ public class MenuUserLoginForm : MonoBehaviour {
 	}
 	
 	public void onUserRegistSubmit() {	
-		string userid = userid_input.value.ToString().Trim();		
+		string userid = userid_input.value.Trim();		
 		// An ID that is empty after trimming, or still equal to the placeholder, counts as
 		// missing.
 		if (string.Empty.Equals(userid) || userid_default.Equals(userid)) {		
@@ -28,7 +28,7 @@ public class MenuUserLoginForm : MonoBehaviour {
 			return;
 		}		
 		
-		string pwd = pwd_input.value.ToString().Trim();		
+		string pwd = pwd_input.value.Trim();		
 		if (string.Empty.Equals(pwd) || pwd_default.Equals(pwd)) {		
 			CommonData.showFadeMsg(gameObject, "Input your Password");
 			return;

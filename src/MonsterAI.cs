@@ -255,7 +255,7 @@ public class MonsterAI : MonoBehaviour {
 		if (opts.Length != 2) return;		
 		// Damage is base plus a random 0 to 25% of base, minus dex. With base 100 and dex 30 it
 		// lands between 70 and 95.
-		int damage = opts[0] + (int)Random.Range(0.0f, ((float)opts[0] * 0.25f)) - dex;
+		int damage = opts[0] + (int)Random.Range(0.0f, (opts[0] * 0.25f)) - dex;
 		
 		// Negative damage becomes 1, while exactly zero stays zero and shows as "miss".
 		if (damage < 0) {

@@ -174,7 +174,7 @@ public class MonsterAnimatorEvent : MonoBehaviour {
 		if (lt.Count != 3) return;
 
 		string type_of_collider = lt[0];
-		float fxDistance = float.Parse(lt[1].ToString());
+		float fxDistance = float.Parse(lt[1]);
 		int attackType = int.Parse(lt[2]);
 
 		// Effect and collider are placed fxDistance units in front of the monster.

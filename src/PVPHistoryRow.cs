@@ -38,7 +38,7 @@ public class PVPHistoryRow : MonoBehaviour {
 		this.pvpPanel = _pvpPanel;
 		// The time is parsed from the record's string form in the device culture and compared with
 		// local time.
-		DateTime reg_date = Convert.ToDateTime(record.reg_datetime.ToString());
+		DateTime reg_date = Convert.ToDateTime(record.reg_datetime);
 		DateTime cur_date = DateTime.Now;
 		TimeSpan t_span = cur_date - reg_date;
 		string str = null;

@@ -86,7 +86,6 @@ public class PVPSubPanel : MonoBehaviour {
 		}
 
 		if (isSame) {
-			PVPSelectedInfo selInfo = AccountManager.Instance.pvpSelectedInfo;
 			// The scene is loaded only after the selection matches what is saved. A failed save
 			// keeps the player here.
 			SceneManager.LoadScene ("pvp");
@@ -95,8 +94,6 @@ public class PVPSubPanel : MonoBehaviour {
 			smm.showLoadingPanel();
 			WWWSender.Instance.savePVPMonster(newList, delegate(WWWHelper.STATUS_CODE code) {
 				if(code == WWWHelper.STATUS_CODE.success){
-					PVPSelectedInfo selInfo = AccountManager.Instance.pvpSelectedInfo;
-
 					SceneManager.LoadScene ("pvp");
 				}else{
 					smm.hideLoadingPanel();

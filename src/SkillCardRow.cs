@@ -134,7 +134,6 @@ public class SkillCardRow : MonoBehaviour
         {
             float gold = AccountManager.Instance.userInfo.gold;
             int needs = skm.getGoldInfo(id, level);
-            int percentage = skm.getLevelupSuccessPercentage(id, level);
             // This check uses the locally cached gold; the server makes the final decision in
             // enforce.
             if (gold < needs)

@@ -50,7 +50,7 @@ public class StageCompletePanel : MonoBehaviour {
 		if(isWon)stage_clear_gold=sm.getStageInfo(current_stage).gold_reward+pc.getGold();
 		int stone_gold_ratio=stm.getStoneSpecInfo(STONE_ID.gold_stone,am.getStoneLevel(STONE_ID.gold_stone));
 		//시계석
-		float stone_gold=stage_clear_gold*((float)stone_gold_ratio/100f);
+		float stone_gold=stage_clear_gold*(stone_gold_ratio/100f);
 
 		float earned_gold=stage_clear_gold+stone_gold;
 		float total_gold=am.userInfo.gold + earned_gold;
@@ -116,7 +116,6 @@ public class StageCompletePanel : MonoBehaviour {
 		float pointAnimDurationSec = 2f;	//증감 완료시간
 		float pointAnimTimer       = 0f;	//타이머
 		
-		float   delta = prev_gold <= gold ? 1f : -1f;	// 증가 또는 감소 설정.
 		float displayedGold      = prev_gold;			//현재 표시갯수
 		//현재 포인트가 플레이 포인트에 다. 다다를 때 까지 루프.
 		while(displayedGold!=gold){

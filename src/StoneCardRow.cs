@@ -120,7 +120,7 @@ public class StoneCardRow : MonoBehaviour
     {
         mgm.playNegativeBtn();
 
-        sm.show(string.Format("Not enough gold"), "OK", "GO TO SHOP", () =>
+        sm.show("Not enough gold", "OK", "GO TO SHOP", () =>
         {
             //버튼 클릭시 효과음.
             mgm.playNormalBtn();

@@ -30,9 +30,6 @@ public class StorePanel : MonoBehaviour
     void LoadShopItems()
     {
         MFJsonParser jsonParser = new MFJsonParser();
-        storeItems = new List<StoreItem>();
-        storeCurrencyItem = new List<StoreCurrencyItem>();
-
         storeItems = jsonParser.parseStoreItems();
         storeCurrencyItem = jsonParser.parseStoreCurrencyItems();
     }
@@ -95,16 +92,16 @@ public class StorePanel : MonoBehaviour
             string priceWithCurrency = null;
             // Reads the price from a field named after the currency code, through reflection. A
             // code with no matching field throws here.
-            float test = (float)shopItem.GetType().GetField(shopCurrency).GetValue(shopItem);
+            float price = (float)shopItem.GetType().GetField(shopCurrency).GetValue(shopItem);
             // A whole price prints with no decimals: 3 becomes "3", while 2.99 keeps two decimals
             // as "2.99".
-            if(test != Math.Floor(test))
+            if(price != Math.Floor(price))
             {
-                priceWithCurrency = string.Format("{0}   {1}", shopCurrency, ((float)shopItem.GetType().GetField(shopCurrency).GetValue(shopItem)).ToString("n2"));
+                priceWithCurrency = string.Format("{0}   {1}", shopCurrency, price.ToString("n2"));
             }
             else
             {
-                priceWithCurrency = string.Format("{0}   {1}", shopCurrency, ((float)shopItem.GetType().GetField(shopCurrency).GetValue(shopItem)).ToString("n0"));
+                priceWithCurrency = string.Format("{0}   {1}", shopCurrency, price.ToString("n0"));
             }
 
             goldRowObj.GetComponent<StoreGoldRow>().Init(currEnum, shopItem.name, priceWithCurrency);

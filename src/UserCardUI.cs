@@ -46,8 +46,6 @@ public class UserCardUI : MonoBehaviour
         float pointAnimTimer = 0f;
         float currentGold = AccountManager.Instance.userInfo.gold;
         float startGold = latestGold;
-        // delta is never read; the direction comes from the Lerp endpoints.
-        float delta = (latestGold > currentGold)? -1f : 1f;
         float displayedGold = latestGold;
 
         // The loop ends when prcComplete reaches 1, because Lerp clamps and then returns

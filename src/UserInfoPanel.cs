@@ -125,7 +125,7 @@ public class UserInfoPanel : MonoBehaviour {
 		
 		// maxVal of zero gives infinity or NaN here before the int cast, so the max spec must stay
 		// positive.
-		float percent = (float)curVal / (float)maxVal;
+		float percent = curVal / maxVal;
 		float temp = originalWidth * percent;
 		widget.width = (int)temp;
 	}

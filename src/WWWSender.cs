@@ -252,7 +252,7 @@ public class WWWSender : MonoBehaviour {
 		
 		IDictionary<string, string> data = new Dictionary<string,string>();
 		
-		data.Add("id", id.ToString());
+		data.Add("id", id);
 		data.Add("type", type.ToString());
 
 		wh.post(API_PATH.enforce, (jsonObject, statusCode) => {
