@@ -75,33 +75,33 @@ public class UserInfoPanel : MonoBehaviour {
 		
 		// The current spec depends on user level alone; stones are added on top through the
 		// percentage helper.
-		UserSpecInfo temp = am.getUserSpecInfo(user_level);
-		UserSpecInfo maxTemp = am.getUserMaxSpecInfo();
+		UserSpecInfo spec = am.getUserSpecInfo(user_level);
+		UserSpecInfo maxSpec = am.getUserMaxSpecInfo();
 		
 		
 		level_lbl.text = string.Format("LV. {0}", user_level);
-		hp_lbl.text = string.Format("{0} (+{1})", temp.hp.ToString("n0"), user_hp_stone.ToString("n0"));
-		mp_lbl.text = string.Format("{0} (+{1})", temp.mp.ToString("n0"), user_mp_stone.ToString("n0"));
-		att_lbl.text = string.Format("{0} (+{1})", temp.att.ToString("n0"), user_att_stone.ToString("n0"));
-		dex_lbl.text = string.Format("{0} (+{1})", temp.dex.ToString("n0"), user_dex_stone.ToString("n0"));
+		hp_lbl.text = string.Format("{0} (+{1})", spec.hp.ToString("n0"), user_hp_stone.ToString("n0"));
+		mp_lbl.text = string.Format("{0} (+{1})", spec.mp.ToString("n0"), user_mp_stone.ToString("n0"));
+		att_lbl.text = string.Format("{0} (+{1})", spec.att.ToString("n0"), user_att_stone.ToString("n0"));
+		dex_lbl.text = string.Format("{0} (+{1})", spec.dex.ToString("n0"), user_dex_stone.ToString("n0"));
 		slot_lbl.text = string.Format("{0} OPEN SLOTS", CommonData.possibleMonsterSlotCnt(user_level));
 		mid_lbl.text = ui.id;
 		
 		
-		float temp_1 = CommonData.getCalculatedValueWithPecentage(temp.hp, user_hp_stone);		
-		float temp_2 = CommonData.getCalculatedValueWithPecentage(maxTemp.hp, max_hp_stone);		
-		float temp_3 = CommonData.getCalculatedValueWithPecentage(temp.mp, user_mp_stone);		
-		float temp_4 = CommonData.getCalculatedValueWithPecentage(maxTemp.mp, max_mp_stone);		
-		float temp_5 = CommonData.getCalculatedValueWithPecentage(temp.att, user_att_stone);		
-		float temp_6 = CommonData.getCalculatedValueWithPecentage(maxTemp.att, max_att_stone);		
-		float temp_7 = CommonData.getCalculatedValueWithPecentage(temp.dex, user_dex_stone);		
-		float temp_8 = CommonData.getCalculatedValueWithPecentage(maxTemp.dex, max_dex_stone);		
+		float cur_hp = CommonData.getCalculatedValueWithPecentage(spec.hp, user_hp_stone);		
+		float max_hp = CommonData.getCalculatedValueWithPecentage(maxSpec.hp, max_hp_stone);		
+		float cur_mp = CommonData.getCalculatedValueWithPecentage(spec.mp, user_mp_stone);		
+		float max_mp = CommonData.getCalculatedValueWithPecentage(maxSpec.mp, max_mp_stone);		
+		float cur_att = CommonData.getCalculatedValueWithPecentage(spec.att, user_att_stone);		
+		float max_att = CommonData.getCalculatedValueWithPecentage(maxSpec.att, max_att_stone);		
+		float cur_dex = CommonData.getCalculatedValueWithPecentage(spec.dex, user_dex_stone);		
+		float max_dex = CommonData.getCalculatedValueWithPecentage(maxSpec.dex, max_dex_stone);		
 		
 		
-		setWidgetWidth(hp_widget, temp_1, temp_2);
-		setWidgetWidth(mp_widget, temp_3, temp_4);
-		setWidgetWidth(att_widget, temp_5, temp_6);
-		setWidgetWidth(dex_widget, temp_7, temp_8);
+		setWidgetWidth(hp_widget, cur_hp, max_hp);
+		setWidgetWidth(mp_widget, cur_mp, max_mp);
+		setWidgetWidth(att_widget, cur_att, max_att);
+		setWidgetWidth(dex_widget, cur_dex, max_dex);
 		
 		
 		// Guests can register but not rename; registered users can rename but not register. Logout
@@ -126,8 +126,8 @@ public class UserInfoPanel : MonoBehaviour {
 		// maxVal of zero gives infinity or NaN here before the int cast, so the max spec must stay
 		// positive.
 		float percent = curVal / maxVal;
-		float temp = originalWidth * percent;
-		widget.width = (int)temp;
+		float width = originalWidth * percent;
+		widget.width = (int)width;
 	}
 	
 	public void clickRegistBtn() {
@@ -139,15 +139,15 @@ public class UserInfoPanel : MonoBehaviour {
 		mgm.playNormalBtn();
 		
 		UserInfo ui = am.userInfo;
-		string temp;
+		string msg;
 		
 		if (ui.is_guest == 1) {
-			temp = "Your guest account will be removed, are you sure?\nOr you can regist your account.";
+			msg = "Your guest account will be removed, are you sure?\nOr you can regist your account.";
 		} else {
-			temp = "Are you sure?";
+			msg = "Are you sure?";
 		}
 		
-		smm.show(temp, "OK", "NO", 
+		smm.show(msg, "OK", "NO", 
 			()=> 
 			{
 				mgm.playNormalBtn();
