@@ -141,7 +141,7 @@ public class CommonData {
 		if(curLevel<25)return 5;
 		return 6;
 	}
-	public static int getCalculatedValueWithPecentage(int val , int percentage){
+	public static int getCalculatedValueWithPercentage(int val , int percentage){
 
 		// Adds a percentage and truncates, e.g. 150 with 10 gives 165, and 7 with 10 gives 7.7,
 		// stored as 7.

@@ -15,7 +15,7 @@ public class HitColloderEvent : MonoBehaviour {
 	/// Returns true when gmid is already listed or ten ids are held. Otherwise it records gmid and
 	/// returns false.
 	/// </summary>
-	bool checkHitedGm(int gmid){
+	bool checkHitGm(int gmid){
 		for (int i = 0; i < hitGms.Count; ++i) {
 			if (hitGms [i] == gmid) {
 				return true;
@@ -33,11 +33,11 @@ public class HitColloderEvent : MonoBehaviour {
 
 	void OnTriggerEnter (Collider col) {
 		if (enermyFlag) {
-			if (col.tag == "ally" && !checkHitedGm(col.gameObject.GetInstanceID())) {
+			if (col.tag == "ally" && !checkHitGm(col.gameObject.GetInstanceID())) {
 				StartCoroutine (hitControl (col.gameObject));
 			}
 		} else {
-			if (col.tag == "enermy" && !checkHitedGm(col.gameObject.GetInstanceID())) {
+			if (col.tag == "enermy" && !checkHitGm(col.gameObject.GetInstanceID())) {
 				StartCoroutine (hitControl (col.gameObject));
 			}
 		}

@@ -145,7 +145,7 @@ public class PlayerCtrl : MonoBehaviour {
 		addExp(delta_exp);
 		addGold(delta_gold);
 		// Rewards are applied before the stage-clear check so the check sees them.
-		sgm.checkStageCleard();
+		sgm.checkStageCleared();
 	}
 	
 	void addExp(float delta_exp) {

@@ -155,7 +155,7 @@ public class StageGameManager : MonoBehaviour {
 		StartCoroutine(showGameOverUI(false));
 	}
 
-	public void checkStageCleard(){
+	public void checkStageCleared(){
 		// No clear until every planned enemy has spawned, even if the field is momentarily empty.
 		if(enermyCurCnt<enermyMaxCnt)return;
 		int enermyCnt=GameObject.FindGameObjectsWithTag("enermy").Length;

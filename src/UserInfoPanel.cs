@@ -88,14 +88,14 @@ public class UserInfoPanel : MonoBehaviour {
 		mid_lbl.text = ui.id;
 		
 		
-		float cur_hp = CommonData.getCalculatedValueWithPecentage(spec.hp, user_hp_stone);		
-		float max_hp = CommonData.getCalculatedValueWithPecentage(maxSpec.hp, max_hp_stone);		
-		float cur_mp = CommonData.getCalculatedValueWithPecentage(spec.mp, user_mp_stone);		
-		float max_mp = CommonData.getCalculatedValueWithPecentage(maxSpec.mp, max_mp_stone);		
-		float cur_att = CommonData.getCalculatedValueWithPecentage(spec.att, user_att_stone);		
-		float max_att = CommonData.getCalculatedValueWithPecentage(maxSpec.att, max_att_stone);		
-		float cur_dex = CommonData.getCalculatedValueWithPecentage(spec.dex, user_dex_stone);		
-		float max_dex = CommonData.getCalculatedValueWithPecentage(maxSpec.dex, max_dex_stone);		
+		float cur_hp = CommonData.getCalculatedValueWithPercentage(spec.hp, user_hp_stone);		
+		float max_hp = CommonData.getCalculatedValueWithPercentage(maxSpec.hp, max_hp_stone);		
+		float cur_mp = CommonData.getCalculatedValueWithPercentage(spec.mp, user_mp_stone);		
+		float max_mp = CommonData.getCalculatedValueWithPercentage(maxSpec.mp, max_mp_stone);		
+		float cur_att = CommonData.getCalculatedValueWithPercentage(spec.att, user_att_stone);		
+		float max_att = CommonData.getCalculatedValueWithPercentage(maxSpec.att, max_att_stone);		
+		float cur_dex = CommonData.getCalculatedValueWithPercentage(spec.dex, user_dex_stone);		
+		float max_dex = CommonData.getCalculatedValueWithPercentage(maxSpec.dex, max_dex_stone);		
 		
 		
 		setWidgetWidth(hp_widget, cur_hp, max_hp);
