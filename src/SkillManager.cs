@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Skill costs, success rates and specs by level, from Data/skill_gold and Data/skill_spec. The
+/// Skill costs and specs by level, from Data/skill_gold and Data/skill_spec. The
 /// column of a row is the skill's own name.
 /// </summary>
 public class SkillManager {
@@ -40,10 +40,5 @@ public class SkillManager {
 	public int getSkillSpecInfo(SKILL_ID id, int level) {
 		SkillSpecInfo row = specs.Find(info => info.level == level);
 		return row == null ? 0 : (int)typeof(SkillSpecInfo).GetField(id.ToString()).GetValue(row);
-	}
-
-	public int getLevelupSuccessPercentage(SKILL_ID id, int level) {
-		SkillGoldInfo row = golds.Find(info => info.level == level);
-		return row == null ? 0 : row.levelup_success_percentage;
 	}
 }

@@ -82,7 +82,6 @@ namespace Tests
             Assert.Equal(0, StoneManager.Instance.getStoneGoldInfo(STONE_ID.hp_stone, StoneManager.Instance.getMaxLevel()));
             Assert.Equal(20, StoneManager.Instance.getStoneSpecInfo(STONE_ID.hp_stone, 2));
             Assert.Equal(600, SkillManager.Instance.getGoldInfo(SKILL_ID.fireball2, 1));
-            Assert.Equal(80, SkillManager.Instance.getLevelupSuccessPercentage(SKILL_ID.fireball, 2));
             Assert.Equal(5, StageManager.Instance.getMaxStage());
             Assert.Equal(25, AccountManager.Instance.getUserMaxLevel());
             var am = AccountManager.Instance;
